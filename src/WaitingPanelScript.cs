@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WaitingPanelScript : MonoBehaviour
+{
+    //Used by inspector: for setting interval of time of the loading screen
+    public int LoadingTime;
+    public GameObject LoadingText;
+    public Text Timer;
+
+    public float SceneStartTime;
+    private int n = 0, m = 0;
+
+    void Start()
+    {
+        SceneStartTime = Time.time;
+        n = 0;
+        m = 0;
+    }
+
+    void Update()
+    {
+        //retrieving the current time that has elapsed since the scene was loaded:
+        n = (int)(Time.time - SceneStartTime);
+
+        // Fires once per whole elapsed second, decrementing the countdown by one each time.
+        if (m != n)
+        {
+            LoadingTime -= 1;
+            Timer.text = "" + LoadingTime;
+            m = n;
+        }
+
+        // Spins the indicator 4 degrees per frame, so its speed depends on frame rate.
+        LoadingText.transform.Rotate(new Vector3(0f, 0f, -4f));
+    }
+}
