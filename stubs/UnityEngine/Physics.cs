@@ -96,8 +96,8 @@ namespace UnityEngine
             var withBody = colliders.Select(c => (c, rb: c.attachedRigidbody)).ToList();
             foreach (var b in bodies.Where(b => !b.isKinematic && b.detectCollisions))
                 foreach (var own in withBody.Where(p => p.rb == b && !p.c.isTrigger).Select(p => p.c))
-                    foreach (var other in withBody.Where(p => p.rb != b && !p.c.isTrigger).Select(p => p.c))
-                        PushOut(b, own, other);
+                    foreach (var (other, rb) in withBody.Where(p => p.rb != b && !p.c.isTrigger))
+                        PushOut(b, own, other, rb != null && !rb.isKinematic && rb.detectCollisions ? 0.5f : 1f);
 
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < withBody.Count; i++)
@@ -118,7 +118,8 @@ namespace UnityEngine
             touching = now;
         }
 
-        static void PushOut(Rigidbody b, Collider own, Collider other)
+        /// <summary>Moves the body out of the other collider; against another dynamic body, by half.</summary>
+        static void PushOut(Rigidbody b, Collider own, Collider other, float share)
         {
             Bounds p = own.bounds, q = other.bounds;
             if (!p.Intersects(q)) return;
@@ -139,7 +140,7 @@ namespace UnityEngine
                 default: d.z = push[best]; if (v.z * d.z < 0) v.z = 0; break;
             }
             b.velocity = v;
-            b.transform.position += d;
+            b.transform.position += d * share;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
