@@ -5,10 +5,21 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu scenes (shop, diamond store, waiting panels) and the ragdoll.</summary>
+/// <summary>The menu scenes (shop, diamond store, character and outfit choice, waiting panels),
+/// leaving the race, and the ragdoll.</summary>
 public class MenuTests : TestBase
 {
     const float Frame = 1f / 60f;
+    RaceScene race;
+
+    /// <summary>The race is loaded as the game loads it; Run(5) passes its 4.3 s countdown.</summary>
+    void LoadRace()
+    {
+        Engine.RegisterScene("JungleScene", () => race = RaceScene.Build());
+        Application.LoadLevel("JungleScene");
+        Run(5);
+    }
+
     static Text Label(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform), typeof(Text));
@@ -133,6 +144,89 @@ public class MenuTests : TestBase
         Assert.Equal("580", store.totalDiamonds.text);
     }
 
+    /// <summary>CharacterSelectionScene: the controller and the seven models, each with three outfits.</summary>
+    static CharacterSelectionNew BuildCharacterScene()
+    {
+        var controller = new GameObject("CharacterSelectionController", typeof(AudioSource), typeof(CharacterSelectionNew));
+        var select = controller.GetComponent<CharacterSelectionNew>();
+        select.Characters = RaceScene.CharacterNames.Select(name =>
+        {
+            var model = new GameObject(name, typeof(Animator), typeof(ModifyNinjaBody));
+            var outfit = model.GetComponent<ModifyNinjaBody>();
+            outfit.BodyIndicator = 1;
+            outfit.Bodies = Enumerable.Range(1, 3).Select(i => new GameObject("Body" + i)).ToArray();
+            foreach (var body in outfit.Bodies) body.transform.SetParent(model.transform);
+            return model;
+        }).ToArray();
+        return select;
+    }
+
+    static void AssertShown(CharacterSelectionNew select, int indicator)
+    {
+        Assert.Equal(indicator, CharacterSelectionNew.currentChracterIndicator);
+        Assert.Equal(Enumerable.Range(1, 7).Select(i => i == indicator), select.Characters.Select(c => c.activeSelf));
+    }
+
+    static void AssertOutfit(ModifyNinjaBody outfit, int shown) =>
+        Assert.Equal(Enumerable.Range(1, 3).Select(i => i == shown), outfit.Bodies.Select(b => b.activeSelf));
+
+    [Fact]
+    public void J23_CharacterSelection_StepsWrapSaveAndTheRaceEnablesTheChoice()
+    {
+        var select = BuildCharacterScene();
+        Engine.Step(Frame);
+        AssertShown(select, 1);
+        select.PreviousCharacterClick();
+        AssertShown(select, 7);
+        Assert.Equal("FantasyGirl", PlayerPrefs.GetString("SelectedCharacter"));
+        for (int n = 1; n <= 10; n++)
+        {
+            select.NextCharacterClick();
+            int want = (n - 1) % 7 + 1;
+            AssertShown(select, want);
+            Assert.Equal(RaceScene.CharacterNames[want - 1], PlayerPrefs.GetString("SelectedCharacter"));
+        }
+        Assert.Equal("Clown", PlayerPrefs.GetString("SelectedCharacter"));
+        Assert.Equal(3, CharacterSelectionNew.currentChracterIndicator);
+
+        Engine.Step(Frame);
+        select.Characters[2].GetComponent<ModifyNinjaBody>().NextBodyClick();
+        Assert.Equal(2, PlayerPrefs.GetInt("ClownCurrentBody"));
+
+        LoadRace();
+        Assert.Equal(Enumerable.Range(0, 7).Select(i => i == 2), race.Characters.Select(c => c.activeSelf));
+    }
+
+    [Fact]
+    public void J24_ModifyNinjaBody_SavedOutfitWrapsBothWaysAndTheRaceShowsIt()
+    {
+        PlayerPrefs.SetString("SelectedCharacter", "Cowboy");
+        PlayerPrefs.SetInt("CowboyCurrentBody", 3);
+        var select = BuildCharacterScene();
+        var click = select.GetComponent<AudioSource>();
+        Engine.Step(Frame);
+        AssertShown(select, 2);
+        var outfit = select.Characters[1].GetComponent<ModifyNinjaBody>();
+        AssertOutfit(outfit, 3);
+
+        outfit.NextBodyClick();
+        Assert.Equal(1, PlayerPrefs.GetInt("CowboyCurrentBody"));
+        Engine.Step(Frame);
+        AssertOutfit(outfit, 1);
+        outfit.PreviousBodyClick();
+        Assert.Equal(3, PlayerPrefs.GetInt("CowboyCurrentBody"));
+        outfit.PreviousBodyClick();
+        Assert.Equal(2, PlayerPrefs.GetInt("CowboyCurrentBody"));
+        Assert.Equal(3, click.playCount);
+        Engine.Step(Frame);
+        AssertOutfit(outfit, 2);
+
+        LoadRace();
+        var enabler = race.Characters[1].GetComponentInChildren<SelectedBodyEnabler>();
+        Assert.Equal(new[] { false, true, false }, enabler.Bodies.Select(b => b.activeSelf));
+        Assert.Same(enabler.avatars[1], enabler.anim.avatar);
+    }
+
     [Fact]
     public void J25_LoadingAndWaitingPanels_CountDownEachSecondAndSpin()
     {
@@ -175,5 +269,21 @@ public class MenuTests : TestBase
         Engine.Step(Frame);
         Assert.All(bones, b => Assert.True(b.isKinematic && !b.detectCollisions));
         Assert.All(drivers, d => Assert.True(d.enabled));
+    }
+
+    [Fact]
+    public void J11_GameController_MainMenuButtonAndEscapeLeaveTheRace()
+    {
+        LoadRace();
+        race.GameController.TriggerRaceFinished();
+        race.GameController.OnClickMainMenu();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, race.Admob.interstitialRequests);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+
+        LoadRace();
+        Engine.Press(KeyCode.Escape);
+        Engine.Step(Frame);
+        Assert.Equal("CharacterSelectionScene", Application.loadedLevelName);
     }
 }
