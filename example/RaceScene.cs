@@ -204,6 +204,7 @@ public class RaceScene
 
         s.Camera = Obj("Main Camera", y: 10, z: -20);
         Add<CameraScript>(s.Camera, c => { c.player = s.PlayersCollection; c.OffsetY = -10; c.OffsetZ = 20; });
+        AddMultiplayer(s);
         return s;
     }
 
@@ -314,4 +315,47 @@ public class RaceScene
         }
         return r;
     }
+
+    #region Multiplayer
+    public const string PlayerPrefabName = "NetworkPlayer_Ninja";
+    public Transform[] SpawnPoints = new Transform[4];
+
+    /// <summary>What the track holds for network races: PhotonViews (ids 1 to 3) on the objects that
+    /// receive RPCs, four spawn points, and the network player prefab, registered with the Photon
+    /// stand-in under NetworkManager.PlayerPrefabName.</summary>
+    static void AddMultiplayer(RaceScene s)
+    {
+        int id = 0;
+        foreach (var o in new Component[] { s.GameController, s.NetworkManager, s.FinishLine })
+            Add<PhotonView>(o.gameObject, v => v.viewID = ++id);
+        float[] lanes = { 0, -15, 15, -30 };
+        for (int i = 0; i < 4; i++) s.SpawnPoints[i] = Obj("SpawnPoint" + (i + 1), x: lanes[i], y: 1).transform;
+        var n = s.NetworkManager;
+        n.PlayerPrefabName = PlayerPrefabName;
+        n.SpawnPoint1 = s.SpawnPoints[0]; n.SpawnPoint2 = s.SpawnPoints[1]; n.SpawnPoint3 = s.SpawnPoints[2]; n.SpawnPoint4 = s.SpawnPoints[3];
+
+        // The car: a runner whose PlayerController waits for "Go", its projectile inside it, and the
+        // seven character models under its bodies, one shown by MultiPlayerCharacterEnabler.
+        var car = Runner(PlayerPrefabName, null, 0, "Player", Effect("BloodParticleEffect"), Effect("GenericParticleEffect"));
+        var controller = car.GetComponent<PlayerController>();
+        controller.enabled = false;
+        car.GetComponent<Attack>().ShurikenContainer.transform.SetParent(car.transform);
+        Add<PhotonView>(car);
+        var models = new GameObject[7];
+        for (int i = 0; i < 7; i++) models[i] = Obj(CharacterNames[i], controller.BodiesCollection, active: false);
+        Add<MultiPlayerCharacterEnabler>(car, m =>
+        {
+            m.Player_Ninja = models[0]; m.Player_Cowboy = models[1]; m.Player_Clown = models[2]; m.Player_BruceLee = models[3];
+            m.Player_Bunny = models[4]; m.Player_Witch = models[5]; m.Player_FantasyGirl = models[6];
+        });
+        var cameraTarget = Obj("CameraTarget", car, y: 5, z: -10, active: false);
+        Add<PlayerEnablerGrassLand>(car, p =>
+        {
+            p.CameraTarget = cameraTarget; p.Player = car;
+            p.playerController = controller; p.playerRigidBody = car.GetComponent<Rigidbody>();
+        });
+        car.SetActive(true);
+        PhotonServer.RegisterPrefab(PlayerPrefabName, car);
+    }
+    #endregion
 }
