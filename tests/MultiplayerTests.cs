@@ -20,6 +20,35 @@ public class MultiplayerTests : TestBase
 
     static int Lobby => LobbyScene.ViewID;
 
+    RaceScene race;
+    PhotonPlayer rival;
+    GameObject own, other;
+
+    static int Id(GameObject car) => car.GetComponent<PhotonView>().viewID;
+
+    /// <summary>JungleScene as the lobby leaves it: this client in a room with a rival, in the given
+    /// slot; the rival's car placed at the other spawn point, with its state and EnablePlayer sent;
+    /// run until the runners start after "Go".</summary>
+    void NetworkRace(string slot = "Player1")
+    {
+        Engine.RegisterScene("JungleScene", () => race = RaceScene.Build());
+        PhotonNetwork.ConnectUsingSettings("v0.0.1");
+        PhotonNetwork.CreateRoom("Jungle_Fast");
+        Step();
+        rival = PhotonServer.Join("Jungle_Fast", "Rival");
+        MultiPlayerSceneFlag.multiPlayerFlag = true;
+        NetworkManager.PlayerNameGivenAtLobby = slot;
+        NetworkManager.SpawnPoint1_Occupied = slot != "Player1";
+        Application.LoadLevel("JungleScene");
+        Step(); Step();
+        own = GameObject.Find(RaceScene.PlayerPrefabName + "(Clone)Meeeee");
+        var point = race.SpawnPoints[slot == "Player1" ? 1 : 0].position;
+        other = PhotonServer.Instantiate(rival, RaceScene.PlayerPrefabName, point, Quaternion.identity);
+        PhotonServer.Deliver(other.GetComponent<PhotonView>(), point.x, point.z - 23);
+        PhotonServer.RPC(rival, Id(other), slot == "Player1" ? "EnablePlayer2" : "EnablePlayer1", PhotonTargets.AllBufferedViaServer);
+        Engine.Run(6, Frame, () => NetworkManager.startRunning);
+    }
+
     /// <summary>F: the lobby lists the server's rooms now.</summary>
     static void Refresh()
     {
@@ -203,5 +232,181 @@ public class MultiplayerTests : TestBase
         Step();
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(MultiPlayerSceneFlag.multiPlayerFlag);
+    }
+
+    [Fact]
+    public void J32_RaceStart_WholeWayFromLobbyToGo()
+    {
+        RaceScene race = null;
+        Engine.RegisterScene("JungleScene", () => race = RaceScene.Build());
+        var l = JoinedLobby().lobby;
+        l.CreateRoomLobbyButton();
+        l.RoomNameField.text = "Fast";
+        l.CreateRoomPanelButton();
+        Step();
+        Assert.Equal("Jungle_Fast", PhotonNetwork.room.name);
+        var rival = PhotonServer.Join("Jungle_Fast", "Rival");
+        PhotonServer.RPC(rival, Lobby, "IncreaseLoadingTime", PhotonTargets.All);
+        Step();
+        Assert.Equal(30, l.LP.LoadingTime);
+
+        Engine.Run(40, Frame, () => race != null);
+        Assert.InRange(Time.time, 30f, 30.2f);
+        Assert.False(PhotonNetwork.room.open);
+        Step(); Step();
+        var own = GameObject.Find(RaceScene.PlayerPrefabName + "(Clone)Meeeee");
+        Assert.Equal((0f, 0f), (own.transform.position.x, own.transform.position.z));
+        Assert.True(NetworkManager.Player1Joined);
+        Assert.Equal(0.001f, Time.timeScale);
+        Assert.Equal("Setting Up the Game", race.NetworkManager.RaceTime.text);
+
+        var other = PhotonServer.Instantiate(rival, RaceScene.PlayerPrefabName, race.SpawnPoints[1].position, Quaternion.identity);
+        PhotonServer.RPC(rival, other.GetComponent<PhotonView>().viewID, "EnablePlayer2", PhotonTargets.AllBufferedViaServer);
+        var shown = new System.Collections.Generic.List<(float time, string text)>();
+        for (int i = 0; i < 5 * 60; i++)
+        {
+            Step();
+            if (shown.Count == 0 || shown.Last().text != race.NetworkManager.RaceTime.text) shown.Add((Time.time, race.NetworkManager.RaceTime.text));
+        }
+        Assert.Equal(new[] { "Setting Up the Game", "3", "2", "1", "0", "Go" }, shown.Select(x => x.text));
+        for (int i = 2; i < shown.Count; i++) Assert.InRange(shown[i].time - shown[i - 1].time, 0.98f, 1.02f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(own.GetComponent<PlayerController>().enabled);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void J32_CarsOnTheTrack_ModelOnOwnCarOnly_RemoteCarEasesTowardReceivedState()
+    {
+        PlayerPrefs.SetString("SelectedCharacter", "Cowboy");
+        NetworkRace();
+        var models = own.GetComponent<MultiPlayerCharacterEnabler>();
+        Assert.True(models.Player_Cowboy.activeSelf);
+        Assert.False(models.Player_Ninja.activeSelf);
+        Assert.DoesNotContain(other.GetComponentsInChildren<Transform>(true), t => RaceScene.CharacterNames.Contains(t.name) && t.gameObject.activeSelf);
+        Assert.Equal("TargetCamera", own.GetComponent<PlayerEnablerGrassLand>().CameraTarget.name);
+        Assert.True(own.GetComponent<PlayerEnablerGrassLand>().CameraTarget.activeSelf);
+
+        Assert.EndsWith("NetworkPlayer", other.name);
+        Assert.False(other.GetComponent<Rigidbody>().useGravity);
+        Assert.False(other.GetComponent<PlayerEnablerGrassLand>().CameraTarget.activeSelf);
+        float z0 = other.transform.position.z;
+        PhotonServer.Deliver(other.GetComponent<PhotonView>(), -15f, 77f);
+        Step();
+        Assert.Equal(z0 + (100 - z0) * Frame * 5, other.transform.position.z, 3);
+        Engine.Run(3);
+        Assert.Equal(-15f, other.transform.position.x, 2);
+        Assert.Equal(100f, other.transform.position.z, 2);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void J33_MultiplayerObstacles_Player1PlacesOnePerRow_OthersSendNone()
+    {
+        NetworkRace();
+        Step(); Step();
+        var rows = PhotonServer.sent.Where(r => r.method == "GenerateSingleObstacle").Select(r => r.args).ToList();
+        var z = rows.Select(r => (int)r[1]).ToList();
+        Assert.Equal(10, z[0]);
+        for (int i = 1; i < z.Count; i++) Assert.InRange(z[i] - z[i - 1], 20, 39);
+        Assert.InRange(z.Last(), 600 - 39, 600);
+        Assert.All(rows, r => Assert.Contains((float)r[0], new[] { -30f, -15f, 0f, 15f, 30f }));
+        var placed = Engine.SceneObjects.Where(o => o.name.StartsWith("Obstacle") && o.name.EndsWith("(Clone)")).ToList();
+        Assert.Equal(rows.Select(r => ((float)r[0], 0f, (float)(int)r[1], "Obstacle" + ((int)r[2] + 1) + "(Clone)")),
+            placed.Select(o => (o.transform.position.x, o.transform.position.y, o.transform.position.z, o.name)));
+
+        Engine.Reset();
+        NetworkRace("Player2");
+        Step(); Step();
+        Assert.Equal(-15f, own.transform.position.x);
+        Assert.DoesNotContain(PhotonServer.sent, r => r.method == "GenerateSingleObstacle");
+    }
+
+    [Fact]
+    public void J34_MultiplayerActions_KeysAndPowerUpsRunOnTheirOwnCar()
+    {
+        PlayerPrefs.SetInt("TotalBoosters", 1);
+        NetworkRace();
+        var pc = own.GetComponent<PlayerController>();
+        var otherPc = other.GetComponent<PlayerController>();
+        Step();
+        Engine.Tap(race.SpeedBoosterButton);
+        Engine.Tap(race.AttackButton);
+        Step();
+        Assert.True(pc.SpeedBoosterFlag);
+        Assert.True(own.GetComponent<Attack>().ShurikenContainer.activeSelf);
+        Assert.False(otherPc.SpeedBoosterFlag);
+        Assert.False(other.GetComponent<Attack>().ShurikenContainer.activeSelf);
+        PhotonServer.RPC(rival, Id(other), "SpeedBooster", PhotonTargets.AllBufferedViaServer, Id(other));
+        Step();
+        Assert.True(otherPc.SpeedBoosterFlag);
+
+        Engine.Press(KeyCode.D);
+        Step();
+        Assert.Contains(PhotonServer.sent, r => r.method == "TriggerRightTurnFunction" && r.target == PhotonTargets.OthersBuffered
+            && r.sender == PhotonNetwork.player && (int)r.args[0] == Id(own));
+        Engine.Run(1);
+        Assert.Equal((15f, 4), (own.transform.position.x, pc.CurrentLane));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void J34_MultiplayerActions_TimerSlowsOtherClientsOnly_FrogFormByRpc()
+    {
+        NetworkRace();
+        var pc = own.GetComponent<PlayerController>();
+        var gc = race.GameController;
+        Step();
+        pc.TimerPowerUpFunction();
+        Step(); Step();
+        Assert.Contains(PhotonServer.sent, r => r.method == "AttackTimerFlagExecute" && (string)r.args[0] == "Player1");
+        Assert.False(gc.AttackTimerFlag);
+        PhotonServer.RPC(rival, Id(gc.gameObject), "AttackTimerFlagExecute", PhotonTargets.AllBufferedViaServer, "Player2");
+        Step();
+        Assert.True(gc.AttackTimerFlag);
+        Engine.Run(gc.AttackTimerEffectDuration - 0.1f);
+        Assert.True(gc.AttackTimerFlag);
+        Engine.Run(0.2f);
+        Assert.False(gc.AttackTimerFlag);
+
+        PhotonServer.RPC(rival, Id(own), "TurnOnFrog", PhotonTargets.AllBufferedViaServer, Id(own), 2, 2f);
+        Step();
+        Assert.True(pc.FrogFlag && pc.FrogBody.activeSelf && !pc.BodiesCollection.activeSelf);
+        Engine.Run(2.1f);
+        Assert.Contains(PhotonServer.sent, r => r.method == "TurnOffFrog" && r.sender == PhotonNetwork.player);
+        Assert.True(!pc.FrogFlag && !pc.FrogBody.activeSelf && pc.BodiesCollection.activeSelf);
+    }
+
+    [Fact]
+    public void J35_MultiplayerFinish_CountsEarlierFinishersOnOtherClients_TellsTheOthers()
+    {
+        NetworkRace();
+        var finish = race.FinishLine;
+        PhotonServer.RPC(rival, Id(finish.gameObject), "IncrementcurrentPlayersReached", PhotonTargets.OthersBuffered);
+        Step();
+        other.transform.position = finish.transform.position;
+        Engine.Step(0.02f);
+        Assert.Equal(1, finish.currentPlayersReached);
+
+        own.transform.position = finish.transform.position;
+        Engine.Step(0.02f);
+        Assert.Equal("Position :2", finish.playerPositionText.text);
+        Assert.Equal(200, finish.Reward);
+        Assert.Equal(200, PlayerPrefs.GetInt("TotalDiamonds"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalRacesWon"));
+        Assert.Contains(PhotonServer.sent, r => r.method == "IncrementcurrentPlayersReached" && r.sender == PhotonNetwork.player && r.target == PhotonTargets.OthersBuffered);
+        Assert.True(race.GameController.RaceFinishedPanel.activeSelf);
+    }
+
+    [Fact]
+    public void J36_ConnectionLostInRace_ShowsThePanel_ButtonLoadsMainMenu()
+    {
+        NetworkRace();
+        Assert.False(race.NetworkManager.ConnectionFailedPanel.activeSelf);
+        PhotonServer.reachable = false;
+        Step();
+        Assert.True(race.NetworkManager.ConnectionFailedPanel.activeSelf);
+        race.NetworkManager.ConnectionFailedPanelButtonClick();
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 }
