@@ -27,7 +27,7 @@ public class MultiplayerTests : TestBase
     static int Id(GameObject car) => car.GetComponent<PhotonView>().viewID;
 
     /// <summary>JungleScene as the lobby leaves it: this client in a room with a rival, in the given
-    /// slot; the rival's car placed at the other spawn point, with its state and EnablePlayer sent;
+    /// slot (as Player2 the track stays clear, since only Player1 sends obstacles); the rival's car placed at the other spawn point, with its state and EnablePlayer sent;
     /// run until the runners start after "Go".</summary>
     void NetworkRace(string slot = "Player1")
     {
@@ -163,6 +163,13 @@ public class MultiplayerTests : TestBase
         Assert.False(l.GameInProgressPanel.activeSelf);
         Assert.Null(PhotonNetwork.room);
 
+        Lobby2ManagerScript.RoomFilledFlag = true;
+        rows[0].JoinRoomClick();
+        Step(); Step();
+        Assert.Null(PhotonNetwork.room);
+        Assert.True(l.RoomIsFullPanel.activeSelf);
+
+        Lobby2ManagerScript.RoomFilledFlag = false;
         rows[0].JoinRoomClick();
         Step();
         Assert.Equal("Jungle_A", PhotonNetwork.room.name);
@@ -326,7 +333,7 @@ public class MultiplayerTests : TestBase
     public void J34_MultiplayerActions_KeysAndPowerUpsRunOnTheirOwnCar()
     {
         PlayerPrefs.SetInt("TotalBoosters", 1);
-        NetworkRace();
+        NetworkRace("Player2");
         var pc = own.GetComponent<PlayerController>();
         var otherPc = other.GetComponent<PlayerController>();
         Step();
@@ -346,22 +353,24 @@ public class MultiplayerTests : TestBase
         Assert.Contains(PhotonServer.sent, r => r.method == "TriggerRightTurnFunction" && r.target == PhotonTargets.OthersBuffered
             && r.sender == PhotonNetwork.player && (int)r.args[0] == Id(own));
         Engine.Run(1);
-        Assert.Equal((15f, 4), (own.transform.position.x, pc.CurrentLane));
+        Assert.Equal((0f, 3), (own.transform.position.x, pc.CurrentLane));
+        Assert.Equal(0f, other.transform.position.x, 2);
+        Assert.DoesNotContain(PhotonServer.sent, r => r.method == "TriggerRightTurnFunction" && (int)r.args[0] == Id(other));
         Assert.Empty(Engine.errors);
     }
 
     [Fact]
     public void J34_MultiplayerActions_TimerSlowsOtherClientsOnly_FrogFormByRpc()
     {
-        NetworkRace();
+        NetworkRace("Player2");
         var pc = own.GetComponent<PlayerController>();
         var gc = race.GameController;
         Step();
         pc.TimerPowerUpFunction();
         Step(); Step();
-        Assert.Contains(PhotonServer.sent, r => r.method == "AttackTimerFlagExecute" && (string)r.args[0] == "Player1");
+        Assert.Contains(PhotonServer.sent, r => r.method == "AttackTimerFlagExecute" && (string)r.args[0] == "Player2");
         Assert.False(gc.AttackTimerFlag);
-        PhotonServer.RPC(rival, Id(gc.gameObject), "AttackTimerFlagExecute", PhotonTargets.AllBufferedViaServer, "Player2");
+        PhotonServer.RPC(rival, Id(gc.gameObject), "AttackTimerFlagExecute", PhotonTargets.AllBufferedViaServer, "Player1");
         Step();
         Assert.True(gc.AttackTimerFlag);
         Engine.Run(gc.AttackTimerEffectDuration - 0.1f);
@@ -378,7 +387,7 @@ public class MultiplayerTests : TestBase
     }
 
     [Fact]
-    public void J35_MultiplayerFinish_CountsEarlierFinishersOnOtherClients_TellsTheOthers()
+    public void J35_MultiplayerFinish_CountsEarlierFinishersOnOtherClients_TellsTheOthers_FourthIsNoWin()
     {
         NetworkRace();
         var finish = race.FinishLine;
@@ -396,6 +405,17 @@ public class MultiplayerTests : TestBase
         Assert.Equal(1, PlayerPrefs.GetInt("TotalRacesWon"));
         Assert.Contains(PhotonServer.sent, r => r.method == "IncrementcurrentPlayersReached" && r.sender == PhotonNetwork.player && r.target == PhotonTargets.OthersBuffered);
         Assert.True(race.GameController.RaceFinishedPanel.activeSelf);
+
+        Engine.Reset();
+        NetworkRace();
+        for (int i = 0; i < 3; i++) PhotonServer.RPC(rival, Id(race.FinishLine.gameObject), "IncrementcurrentPlayersReached", PhotonTargets.OthersBuffered);
+        Step();
+        own.transform.position = race.FinishLine.transform.position;
+        Engine.Step(0.02f);
+        Assert.Equal("Position :4", race.FinishLine.playerPositionText.text);
+        Assert.Equal(200 + 75, PlayerPrefs.GetInt("TotalDiamonds"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalRacesWon"));
+        Assert.Equal(2, PlayerPrefs.GetInt("TotalRaces"));
     }
 
     [Fact]

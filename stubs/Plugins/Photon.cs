@@ -18,7 +18,6 @@ public class PhotonPlayer
     public int ID { get; internal set; }
 
     public PhotonPlayer(string name) { this.name = name; }
-    public override string ToString() => name;
 }
 
 public class TypedLobby
@@ -49,7 +48,7 @@ public class Room : RoomInfo
     internal readonly List<PhotonServer.Rpc> buffered = new List<PhotonServer.Rpc>();
     internal int lastActor;
     /// <summary>The master client: the earliest joiner still in the room.</summary>
-    public PhotonPlayer master => players.FirstOrDefault();
+    internal PhotonPlayer master => players.FirstOrDefault();
 }
 
 public class PhotonMessageInfo { }
@@ -66,7 +65,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public void SendNext(object o) => values.Add(o);
     public object ReceiveNext() => values[read++];
 }
@@ -107,14 +105,12 @@ public class PhotonView : UnityEngine.MonoBehaviour
 public static class PhotonNetwork
 {
     public static bool automaticallySyncScene;
-    /// <summary>How often a second owned views are written to the server.</summary>
-    public static int sendRateOnSerialize = 10;
     /// <summary>This client's player.</summary>
     public static PhotonPlayer player = new PhotonPlayer("");
     public static bool connected { get; internal set; }
     public static bool insideLobby { get; internal set; }
     public static Room room { get; internal set; }
-    public static bool isMasterClient => room != null && room.master == player;
+    internal static bool isMasterClient => room != null && room.master == player;
     public static PhotonPlayer[] playerList => room == null ? new PhotonPlayer[0] : room.players.ToArray();
 
     /// <summary>OnConnectedToMaster, or OnFailedToConnectToPhoton where the server is unreachable.</summary>

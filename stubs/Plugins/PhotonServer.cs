@@ -26,6 +26,8 @@ public static class PhotonServer
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     static List<Action> queue = new List<Action>();
     static bool isReachable = true;
+    /// <summary>How often a second owned views are written.</summary>
+    const float SendRate = 10;
     static float nextWrite;
     internal static PhotonPlayer instantiating;
     internal static int lastViewNumber;
@@ -176,7 +178,7 @@ public static class PhotonServer
         queue = new List<Action>();
         foreach (var action in arrived) action();
         if (PhotonNetwork.room == null || Time.time < nextWrite) return;
-        nextWrite = Time.time + 1f / PhotonNetwork.sendRateOnSerialize;
+        nextWrite = Time.time + 1 / SendRate;
         foreach (var view in Views())
         {
             if (!view.isMine || !view.gameObject.activeInHierarchy) continue;
