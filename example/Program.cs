@@ -44,6 +44,7 @@ static class Program
         var raceTime = scene.NetworkManager.RaceTime;
         string shownCountdown = null;
         int nextReport = 1;
+        float top = 0;
         actions = actions.OrderBy(a => a.time).ToList();
 
         while (Time.time < 300 && Application.loadedLevelName == "JungleScene" && !scene.GameController.RaceFinishedPanel.activeSelf)
@@ -63,15 +64,18 @@ static class Program
                 shownCountdown = raceTime.text;
                 Console.WriteLine($"{Time.time,6:F2}s  countdown: {shownCountdown}");
             }
+            var runner = scene.Characters.FirstOrDefault(c => c.activeInHierarchy);
+            if (runner != null) top = Math.Max(top, runner.transform.position.y);
             if (Time.time >= nextReport)
             {
                 nextReport++;
-                var runner = scene.Characters.FirstOrDefault(c => c.activeInHierarchy);
                 if (runner != null)
                 {
                     var p = runner.GetComponent<PlayerController>();
-                    Console.WriteLine($"{Time.time,6:F2}s  {runner.name} lane {p.CurrentLane}  x {runner.transform.position.x:F1}  y {runner.transform.position.y:F1}  z {runner.transform.position.z:F1}");
+                    var at = runner.transform.position;
+                    Console.WriteLine($"{Time.time,6:F2}s  {runner.name} lane {p.CurrentLane}  x {at.x:F1}  y {at.y:F1} (top {top:F1})  z {at.z:F1}");
                 }
+                top = 0;
             }
         }
 
