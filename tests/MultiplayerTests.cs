@@ -27,8 +27,8 @@ public class MultiplayerTests : TestBase
     static int Id(GameObject car) => car.GetComponent<PhotonView>().viewID;
 
     /// <summary>JungleScene as the lobby leaves it: this client in a room with a rival, in the given
-    /// slot (as Player2 the track stays clear, since only Player1 sends obstacles); the rival's car placed at the other spawn point, with its state and EnablePlayer sent;
-    /// run until the runners start after "Go".</summary>
+    /// slot (as Player2 the track stays clear: only Player1 sends obstacles); the rival's car at the
+    /// other spawn point, its state and EnablePlayer sent; run until the runners start after "Go".</summary>
     void NetworkRace(string slot = "Player1")
     {
         Engine.RegisterScene("JungleScene", () => race = RaceScene.Build());

@@ -58,7 +58,7 @@ public class PhotonStream
     internal readonly List<object> values = new List<object>();
     int read;
 
-    public PhotonStream(bool writing, params object[] values)
+    internal PhotonStream(bool writing, params object[] values)
     {
         isWriting = writing;
         this.values.AddRange(values);
@@ -76,7 +76,7 @@ public class PhotonStream
 public class PhotonView : UnityEngine.MonoBehaviour
 {
     public int viewID;
-    [NonSerialized] PhotonPlayer creator;
+    PhotonPlayer creator;
     bool claimed;
 
     public PhotonPlayer owner { get { Claim(); return creator ?? PhotonNetwork.room?.master; } }
@@ -106,7 +106,7 @@ public static class PhotonNetwork
 {
     public static bool automaticallySyncScene;
     /// <summary>This client's player.</summary>
-    public static PhotonPlayer player = new PhotonPlayer("");
+    public static PhotonPlayer player { get; internal set; } = new PhotonPlayer("");
     public static bool connected { get; internal set; }
     public static bool insideLobby { get; internal set; }
     public static Room room { get; internal set; }
