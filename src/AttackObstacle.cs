@@ -21,9 +21,8 @@ public class AttackObstacle : MonoBehaviour
             Destroy(this.gameObject, 60.0f);
             HitSound = GameObject.FindGameObjectWithTag("ReceiveAttackSound").GetComponent<AudioSource>();
         }
-        // This runs after the Shuriken branch, so HitSound always ends up as the ObstacleHitSound
-        // source.
-        HitSound = GameObject.FindGameObjectWithTag("ObstacleHitSound").GetComponent<AudioSource>();
+        else
+            HitSound = GameObject.FindGameObjectWithTag("ObstacleHitSound").GetComponent<AudioSource>();
         
     }
 
