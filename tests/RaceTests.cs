@@ -339,19 +339,30 @@ public class RaceTests : TestBase
         Assert.False(e.DoubleJumpFlag);
     }
 
-    [Fact]
-    public void J8_ARacerReachingARivalsDeflector_SlowsThatRivalForTwoToThreeSeconds()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void J8_ARacerReachingADeflector_SlowsItsOwnerForTwoToThreeSeconds(bool playerAhead)
     {
         var s = Race("-");
-        var ahead = s.Rivals.First(r => r.activeSelf && r.transform.position.x == -30).GetComponent<EnemyAI>();
+        var ahead = s.Rivals.First(r => r.activeSelf && r.transform.position.x == -30);
         var behind = s.Rivals.First(r => r.activeSelf && r.transform.position.x == -15);
-        behind.transform.position = new Vector3(-30, 1, Z(ahead.gameObject) - 2.5f);
+        if (playerAhead)
+        {
+            ahead.SetActive(false);
+            ahead = s.Characters[0];
+            ahead.SetActive(true);
+        }
+        var e = ahead.GetComponent<EnemyAI>();
+        var p = ahead.GetComponent<PlayerController>();
+        float Speed() => playerAhead ? p.PlayerSpeed : e.EnemySpeed;
+        behind.transform.position = ahead.transform.position + new Vector3(0, 0, -2.5f); // on the deflector, not the runner
         Run(0.05f);
         behind.SetActive(false);
-        float o = ahead.OriginalEnemySpeed;
-        Assert.Contains(ahead.EnemySpeed, new[] { o / 2, o / 3 });
+        float o = playerAhead ? p.OriginalPlayerSpeed : e.OriginalEnemySpeed;
+        Assert.Contains(Speed(), new[] { o / 2, o / 3 });
         Run(3);
-        Assert.Equal(o, ahead.EnemySpeed);
+        Assert.Equal(o, Speed());
     }
 
     [Fact]
