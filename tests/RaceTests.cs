@@ -8,11 +8,11 @@ using Xunit;
 public class RaceTests : TestBase
 {
     /// <summary>The race just after the countdown; "-" races with no character of the player's.</summary>
-    static RaceScene Race(string character = "Ninja", bool track = false)
+    static RaceScene Race(string character = "Ninja")
     {
         PlayerPrefs.SetString("SelectedCharacter", character);
         var s = RaceScene.Build();
-        s.ObstacleGenerator.gameObject.SetActive(track);
+        s.ObstacleGenerator.gameObject.SetActive(false); // an empty track: each test places what it needs
         Run(4.5f);
         return s;
     }
@@ -41,9 +41,6 @@ public class RaceTests : TestBase
 
     static readonly string[] StockKeys = { "TotalDoubleJump", "TotalBoosters", "TotalRadius", "TotalShields", "TotalPotions", "TotalTimes" };
 
-    static GameObject[] Buttons(RaceScene s) =>
-        new[] { s.DoubleJumpButton, s.SpeedBoosterButton, s.RadiusBlastButton, s.ShieldButton, s.HeadStartButton, s.TimerButton };
-
     [Theory]
     [InlineData(0)] [InlineData(1)] [InlineData(2)] [InlineData(3)] [InlineData(4)] [InlineData(5)]
     public void J4_PowerUpButton_TakesOneFromStock_CountsDown_AndRunsItsEffectForItsTime(int i)
@@ -56,7 +53,7 @@ public class RaceTests : TestBase
         var rivals = Rivals(s).Select(r => r.GetComponent<EnemyAI>()).ToArray();
         // Rivals far ahead, out of reach of the player's blast, shield and deflection.
         foreach (var r in rivals) r.transform.position += new Vector3(0, 0, 400);
-        var buttons = Buttons(s);
+        var buttons = new[] { s.DoubleJumpButton, s.SpeedBoosterButton, s.RadiusBlastButton, s.ShieldButton, s.HeadStartButton, s.TimerButton };
         var texts = new[] { g.DoubleJumpText, g.SpeedBoosterText, g.RadiusBlastText, g.ShieldButtonText, g.HeadStartButtonText, g.TimerAttackButtonText };
         var amounts = new[] { g.DoubleJumpAmount, g.SpeedBoosterAmount, g.RadiusBlastAmount, g.ShieldButtonAmount, g.HeadStartButtonAmount, g.TimerAttackButtonAmount };
         int time = (int)new[] { p.DoubleJumpTime, p.SpeedBoosterTime, p.BlastTime, p.ShieldTime, p.HeadStartTime, g.AttackTimerEffectDuration }[i];
@@ -337,6 +334,25 @@ public class RaceTests : TestBase
         Assert.True(e.DoubleJumpFlag);
         Run(1);
         Assert.False(e.DoubleJumpFlag);
+    }
+
+    [Fact]
+    public void J8_AnAttackedRival_ChangesLaneOneToFourSecondsLater()
+    {
+        var s = Race("-");
+        var rival = Lone(s, -30);
+        var e = rival.GetComponent<EnemyAI>();
+        rival.transform.position = new Vector3(0, 1, Z(rival));
+        Run(0.1f);
+        // A third of the draws keep the lane, so a few attacks in a row are sure to show a change.
+        for (int i = 0; i < 12 && rival.transform.position.x == 0; i++)
+        {
+            e.ReceiveAttack(1, 2); // as an obstacle or a projectile hit does
+            Run(0.95f);
+            Assert.Equal(0, rival.transform.position.x);
+            Run(3.5f);
+        }
+        Assert.Contains(rival.transform.position.x, new[] { -15f, 15f });
     }
 
     [Theory]
