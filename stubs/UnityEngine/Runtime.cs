@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         public TouchPhase phase;
         public Vector2 position;
-        public int fingerId;
     }
 
     public static class Input
@@ -89,7 +88,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
@@ -159,9 +157,8 @@ namespace UnityEngine
         public float volume = 1;
         /// <summary>How often it was played, for the host to read.</summary>
         public int playCount;
-        public AudioClip lastClip;
-        public void Play() { playCount++; lastClip = clip; }
-        public void PlayOneShot(AudioClip c) { playCount++; lastClip = c; }
+        public void Play() { playCount++; }
+        public void PlayOneShot(AudioClip c) { playCount++; }
     }
 }
 
@@ -172,7 +169,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene { name = Application.activeScene };
-        public static void LoadScene(string name) => Application.LoadLevel(name);
     }
 }
 
