@@ -131,13 +131,7 @@ public static class PhotonServer
         if (!found) Debug.LogError("No [PunRPC] method " + rpc.method + " on " + view.name);
     }
 
-    static bool IsRpc(Type type, string method)
-    {
-        for (var t = type; t != null; t = t.BaseType)
-            foreach (var m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                if (m.Name == method) return m.IsDefined(typeof(PunRPC), true);
-        return false;
-    }
+    static bool IsRpc(Type type, string method) => Engine.FindMethod(type, method)?.IsDefined(typeof(PunRPC), true) == true;
 
     internal static Room Find(string name) => rooms.FirstOrDefault(r => r.name == name);
 

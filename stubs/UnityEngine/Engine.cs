@@ -245,7 +245,8 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        /// <summary>The method of that name on the type or a base type, private ones included.</summary>
+        public static MethodInfo FindMethod(Type type, string name)
         {
             if (methodCache.TryGetValue((type, name), out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)

@@ -99,15 +99,17 @@ namespace UnityEngine
                     foreach (var (other, rb) in withBody.Where(p => p.rb != b && !p.c.isTrigger))
                         PushOut(b, own, other, rb != null && !rb.isKinematic && rb.detectCollisions ? 0.5f : 1f);
 
+            // Bounds are taken once, after the bodies have moved.
+            var placed = withBody.Select(p => (p.c, p.rb, box: p.c.bounds)).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < withBody.Count; i++)
-                for (int j = i + 1; j < withBody.Count; j++)
+            for (int i = 0; i < placed.Count; i++)
+                for (int j = i + 1; j < placed.Count; j++)
                 {
-                    var (a, ra) = withBody[i];
-                    var (c, rc) = withBody[j];
+                    var (a, ra, aBox) = placed[i];
+                    var (c, rc, cBox) = placed[j];
                     if (!(a.isTrigger || c.isTrigger) || (ra == null && rc == null) || ra == rc) continue;
                     if ((ra != null && !ra.detectCollisions) || (rc != null && !rc.detectCollisions)) continue;
-                    if (!a.bounds.Intersects(c.bounds)) continue;
+                    if (!aBox.Intersects(cBox)) continue;
                     now.Add((a, c));
                     if (touching.Contains((a, c))) continue;
                     Engine.SendTrigger(a.gameObject, c);
