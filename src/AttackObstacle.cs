@@ -22,7 +22,9 @@ public class AttackObstacle : MonoBehaviour
             HitSound = GameObject.FindGameObjectWithTag("ReceiveAttackSound").GetComponent<AudioSource>();
         }
         else
+        {
             HitSound = GameObject.FindGameObjectWithTag("ObstacleHitSound").GetComponent<AudioSource>();
+        }
         
     }
 

@@ -13,12 +13,7 @@ public class CharacterSelectionNew : MonoBehaviour
 
     void Start()
     {
-        // An unknown saved name falls back to the first character.
         currentChracterIndicator = System.Array.IndexOf(CharacterNames, PlayerPrefs.GetString("SelectedCharacter", "Ninja")) + 1;
-        if (currentChracterIndicator == 0)
-        {
-            currentChracterIndicator = 1;
-        }
         ShowCurrentCharacter();
     }
 

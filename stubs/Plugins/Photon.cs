@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, OthersBuffered, AllBufferedViaServer }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -15,7 +15,7 @@ public class PhotonPlayer
 {
     public string name;
     /// <summary>The player's number in its room, from 1 in the order of joining.</summary>
-    public int ID { get; internal set; }
+    internal int ID { get; set; }
 
     public PhotonPlayer(string name) { this.name = name; }
 }

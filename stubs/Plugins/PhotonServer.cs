@@ -58,7 +58,7 @@ public static class PhotonServer
     }
 
     /// <summary>A player leaves its room; an empty room closes.</summary>
-    public static void Leave(PhotonPlayer player)
+    internal static void Leave(PhotonPlayer player)
     {
         var room = rooms.FirstOrDefault(r => r.players.Contains(player));
         if (room == null) return;
@@ -103,17 +103,13 @@ public static class PhotonServer
         }
         var rpc = new Rpc { sender = sender, viewID = viewID, method = method, target = target, args = args };
         sent.Add(rpc);
-        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer)
-            room.buffered.Add(rpc);
-        bool toMaster = target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient;
+        if (target != PhotonTargets.All) room.buffered.Add(rpc);
         if (sender != PhotonNetwork.player)
         {
-            if (room == PhotonNetwork.room && toMaster) Later(() => Execute(rpc));
+            if (room == PhotonNetwork.room) Later(() => Execute(rpc));
         }
-        else if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && toMaster))
-            Execute(rpc);
-        else if (target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer)
-            Later(() => Execute(rpc));
+        else if (target == PhotonTargets.All) Execute(rpc);
+        else if (target == PhotonTargets.AllBufferedViaServer) Later(() => Execute(rpc));
     }
 
     /// <summary>Calls the [PunRPC] method on the components of the view's object.</summary>

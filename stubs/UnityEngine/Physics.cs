@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, VelocityChange }
 
     public class Collider : Component
     {
@@ -35,27 +35,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public float drag;
         public bool useGravity = true;
         public bool isKinematic;
         public bool detectCollisions = true;
         [NonSerialized] internal Vector3 pendingVelocityChange;
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
         public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float dt = Time.fixedDeltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingVelocityChange += force * (dt / mass); break;
-                case ForceMode.Acceleration: pendingVelocityChange += force * dt; break;
-                case ForceMode.Impulse: pendingVelocityChange += force / mass; break;
-                default: pendingVelocityChange += force; break;
-            }
-        }
+        /// <summary>Every body has a mass of 1, so a force acts as an acceleration.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) =>
+            pendingVelocityChange += mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime;
         /// <summary>Applied as a plain force: the stand-in has no torque.</summary>
         public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force, ForceMode.Force);
     }
@@ -64,7 +53,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
         public Transform transform => collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
     }
 
@@ -158,7 +146,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= maxDistance && t < best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = c, point = origin + dir * t, distance = t };
+                    hitInfo = new RaycastHit { collider = c, point = origin + dir * t };
                 }
             }
             return best != float.MaxValue;

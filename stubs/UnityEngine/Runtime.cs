@@ -153,7 +153,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
         /// <summary>How often it was played, for the host to read.</summary>
         public int playCount;
