@@ -283,6 +283,37 @@ public class MultiplayerTests : TestBase
     }
 
     [Fact]
+    public void J32_RaceStart_AJoinerTakesSlot2AndFollowsTheMasterIntoItsTrack()
+    {
+        RaceScene race = null;
+        Engine.RegisterScene("WinterScene", () => race = RaceScene.Build());
+        var s = JoinedLobby();
+        var master = PhotonServer.Join("Winter_Fast", "Master");
+        PhotonServer.RPC(master, Lobby, "IncrementSpawnPoint", PhotonTargets.AllBufferedViaServer);
+        Refresh();
+        s.Rows[0].JoinRoomClick();
+        Engine.Run(3.1f);
+        Assert.Equal("Player2", NetworkManager.PlayerNameGivenAtLobby);
+        Engine.Run(30, Frame, () => s.loading.LoadingTime <= 0);
+        Step();
+        Assert.False(PhotonNetwork.room.open);
+        Assert.Equal("Lobby", Application.loadedLevelName); // only the master loads the track
+
+        PhotonServer.LoadLevel(master, "WinterScene");
+        Step();
+        Assert.Equal("WinterScene", Application.loadedLevelName);
+        Step();
+        var own = GameObject.Find(RaceScene.PlayerPrefabName + "(Clone)Meeeee");
+        Assert.Equal((-15f, 0f), (own.transform.position.x, own.transform.position.z)); // spawn point 2
+        var car = PhotonServer.Instantiate(master, RaceScene.PlayerPrefabName, race.SpawnPoints[0].position, Quaternion.identity);
+        PhotonServer.RPC(master, Id(car), "EnablePlayer1", PhotonTargets.AllBufferedViaServer);
+        Engine.Run(5, Frame, () => race.NetworkManager.RaceTime.text == "Go");
+        Assert.Equal("Go", race.NetworkManager.RaceTime.text);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void J32_CarsOnTheTrack_ModelOnOwnCarOnly_RemoteCarEasesTowardReceivedState()
     {
         PlayerPrefs.SetString("SelectedCharacter", "Cowboy");
@@ -357,6 +388,22 @@ public class MultiplayerTests : TestBase
         Assert.Equal(0f, other.transform.position.x, 2);
         Assert.DoesNotContain(PhotonServer.sent, r => r.method == "TriggerRightTurnFunction" && (int)r.args[0] == Id(other));
         Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void J34_MultiplayerActions_TheOwnCarAttacksAgainOnceAJumpOrSlideHasEnded()
+    {
+        NetworkRace("Player2");
+        var shuriken = own.GetComponent<Attack>().ShurikenContainer;
+        foreach (var key in new[] { KeyCode.W, KeyCode.S })
+        {
+            Engine.Press(key);
+            Engine.Run(1);
+            Engine.Tap(race.AttackButton);
+            Step();
+            Assert.True(shuriken.activeSelf, "attack after " + key);
+            Engine.Run(3.5f); // past the projectile and the cooldown
+        }
     }
 
     [Fact]

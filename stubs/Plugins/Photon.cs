@@ -47,6 +47,8 @@ public class Room : RoomInfo
 {
     internal readonly List<PhotonServer.Rpc> buffered = new List<PhotonServer.Rpc>();
     internal int lastActor;
+    /// <summary>The level the master client loaded last.</summary>
+    internal string level;
     /// <summary>The master client: the earliest joiner still in the room.</summary>
     internal PhotonPlayer master => players.FirstOrDefault();
 }
@@ -180,7 +182,13 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static void LoadLevel(string levelName) => Application.LoadLevel(levelName);
+    /// <summary>Loads the level; on the master client it also becomes the room's level, which the
+    /// other clients follow where automaticallySyncScene is on.</summary>
+    public static void LoadLevel(string levelName)
+    {
+        if (isMasterClient) PhotonServer.LoadLevel(player, levelName);
+        Application.LoadLevel(levelName);
+    }
 
     /// <summary>Instantiates the prefab the host registered under that name, with views this client
     /// owns.</summary>

@@ -86,6 +86,17 @@ public static class PhotonServer
         finally { instantiating = null; }
     }
 
+    /// <summary>Host: the room's master client, another player, loads a level. It becomes the room's
+    /// level, and this client, in that room with automaticallySyncScene on, loads it at the next frame.</summary>
+    public static void LoadLevel(PhotonPlayer master, string levelName)
+    {
+        var room = rooms.FirstOrDefault(r => r.master == master);
+        if (room == null) return;
+        room.level = levelName;
+        if (master != PhotonNetwork.player && room == PhotonNetwork.room && PhotonNetwork.automaticallySyncScene)
+            Later(() => Application.LoadLevel(room.level));
+    }
+
     /// <summary>Host: an RPC from another player, reaching this client as its target says.</summary>
     public static void RPC(PhotonPlayer sender, int viewID, string method, PhotonTargets target, params object[] args) =>
         Send(sender, viewID, method, target, args);

@@ -125,13 +125,14 @@ namespace UnityEngine
     }
 
     /// <summary>SetTrigger(name) makes name the current state. A state the host gave a clip length
-    /// returns to the state before it once that time has passed.</summary>
+    /// returns to the state before it once that time has passed. Instantiate shares the clip
+    /// lengths with the clone, as Unity shares the controller.</summary>
     public class Animator : Behaviour
     {
         public Avatar avatar;
         string state = "", previous = "";
         float returnAt = float.MaxValue;
-        [NonSerialized] public Dictionary<string, float> clipLengths = new Dictionary<string, float>();
+        public Dictionary<string, float> clipLengths = new Dictionary<string, float>();
 
         public void SetTrigger(string name)
         {
