@@ -30,9 +30,13 @@ public class RaceScene
             Engine.RegisterScene(track, () => Build());
     }
 
-    static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, bool active = true, string tag = null)
+    /// <summary>The "Ignore Raycast" layer: the runners' sensor and effect areas, which the rivals'
+    /// sensor rays pass through and which don't touch one another (the project's collision matrix).</summary>
+    const int IgnoreRaycast = 2;
+
+    static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, bool active = true, string tag = null, int layer = 0)
     {
-        var go = new GameObject(name);
+        var go = new GameObject(name) { layer = layer };
         if (parent != null) go.transform.SetParent(parent.transform, false);
         go.transform.localPosition = new Vector3(x, y, z);
         if (tag != null) go.tag = tag;
@@ -77,6 +81,7 @@ public class RaceScene
     public static RaceScene Build()
     {
         var s = new RaceScene();
+        Physics.IgnoreLayerCollision(IgnoreRaycast, IgnoreRaycast);
         var canvas = Obj("Canvas");
 
         s.UsePowerUpSound = Sound("UsePowerUpSound");
@@ -220,8 +225,9 @@ public class RaceScene
 
     static GameObject Arrows()
     {
-        var arrows = Obj("ArrowContainer", y: 3, tag: "Arrow");
-        Box(arrows, 12, 2, 2, true);
+        // The arrows fly at head height: into a standing runner, over a sliding one.
+        var arrows = Obj("ArrowContainer", tag: "Arrow");
+        Box(arrows, 12, 1.2f, 2, true).center = new Vector3(0, 1.5f, 0);
         Add<AttackObstacle>(arrows, a => { a.EffectDuration = 2; a.EffectAmount = 2; a.ParticleEffect = Effect("ArrowHitEffect"); });
         return Engine.MakePrefab(arrows);
     }
@@ -233,7 +239,8 @@ public class RaceScene
         var r = Obj(name, parent, x, 1, 0, active: false, tag: tag);
         Add<Rigidbody>(r);
         var collider1 = Box(r, 4, 2, 2, false);
-        var collider2 = Box(r, 4, 1, 2, false);
+        var collider2 = Box(r, 4, 0.8f, 2, false); // the slide: low, at the feet
+        collider2.center = new Vector3(0, -0.6f, 0);
         collider2.enabled = false;
         var anim = Add<Animator>(r, a => { a.clipLengths["Attack"] = 0.5f; a.clipLengths["Jump"] = 0.8f; a.clipLengths["Slide"] = 0.5f; });
 
@@ -244,12 +251,12 @@ public class RaceScene
         var frog = Obj("FrogBody", r, active: false);
 
         var blast = Obj("BlastObjects", r, active: false);
-        Box(Obj("BlastArea", blast), 40, 6, 40, true);
+        Box(Obj("BlastArea", blast, layer: IgnoreRaycast), 40, 6, 40, true);
         Add<BlastLogic>(blast.transform.GetChild(0).gameObject);
         var shield = Obj("ShieldObjects", r, active: false);
-        Box(Obj("ShieldArea", shield), 8, 6, 8, true);
+        Box(Obj("ShieldArea", shield, layer: IgnoreRaycast), 8, 6, 8, true);
         Add<ShieldLogic>(shield.transform.GetChild(0).gameObject);
-        var deflector = Obj(player ? "PlayerDeflector" : "EnemyDeflector", r, z: -3, tag: player ? "PlayerDeflector" : "EnemyDeflector");
+        var deflector = Obj(player ? "PlayerDeflector" : "EnemyDeflector", r, z: -3, tag: player ? "PlayerDeflector" : "EnemyDeflector", layer: IgnoreRaycast);
         Box(deflector, 4, 2, 1, true);
 
         // The projectile: its name picks its kind (Shuriken, Bullet or WitchSpell).
@@ -270,10 +277,10 @@ public class RaceScene
         GameObject effect(string n) => Obj(n, r, active: false);
         if (player)
         {
-            var rendererEnabler = Obj("RendererEnabler", r, z: 60);
+            var rendererEnabler = Obj("RendererEnabler", r, z: 60, layer: IgnoreRaycast);
             Box(rendererEnabler, 70, 10, 10, true);
             Add<RendererController>(rendererEnabler);
-            var destroyer = Obj("MultiPlayerObjectsDestroyer", r, z: -40);
+            var destroyer = Obj("MultiPlayerObjectsDestroyer", r, z: -40, layer: IgnoreRaycast);
             Box(destroyer, 70, 10, 4, true);
             Add<MultiPlayerObstacleDestroyer>(destroyer);
             Add<PlayerController>(r, p =>

@@ -51,8 +51,9 @@ public class RaceTests : TestBase
         var player = s.Characters[0];
         var p = player.GetComponent<PlayerController>();
         var rivals = Rivals(s).Select(r => r.GetComponent<EnemyAI>()).ToArray();
-        // Rivals far ahead, out of reach of the player's blast, shield and deflection.
-        foreach (var r in rivals) r.transform.position += new Vector3(0, 0, 400);
+        // Rivals far ahead, out of reach of the player's blast, shield and deflection; the timer's
+        // rivals stay, for the player to pass them.
+        if (i != 5) foreach (var r in rivals) r.transform.position += new Vector3(0, 0, 400);
         var buttons = new[] { s.DoubleJumpButton, s.SpeedBoosterButton, s.RadiusBlastButton, s.ShieldButton, s.HeadStartButton, s.TimerButton };
         var texts = new[] { g.DoubleJumpText, g.SpeedBoosterText, g.RadiusBlastText, g.ShieldButtonText, g.HeadStartButtonText, g.TimerAttackButtonText };
         var amounts = new[] { g.DoubleJumpAmount, g.SpeedBoosterAmount, g.RadiusBlastAmount, g.ShieldButtonAmount, g.HeadStartButtonAmount, g.TimerAttackButtonAmount };
@@ -81,7 +82,9 @@ public class RaceTests : TestBase
         Engine.Tap(button); // the Button is disabled: nothing happens
         Assert.Equal(1, PlayerPrefs.GetInt(StockKeys[i]));
 
-        Run(time - 1.5f);
+        Engine.Run(time - 1.5f, 1 / 60f, () => !effects[i]());
+        Assert.True(effects[i]()); // the whole time
+        if (i == 5) Assert.All(rivals, r => Assert.True(Z(r.gameObject) < Z(player) - 50));
         float boosted = i == 1 || i == 4 ? p.SpeedBoosterSpeed : p.PlayerSpeed;
         Assert.Equal(boosted, Runs(player, 1), 2);
         Assert.Equal("1", texts[i].text);
@@ -279,7 +282,7 @@ public class RaceTests : TestBase
         var trigger = s.ObstacleGenerator.RollingBallTrigger.GetComponent<RollingBallsTriggering>();
         var prefab = seen == "Tree" ? s.ObstacleGenerator.Obstacle8 : seen == "Arrow" ? trigger.ArrowContainer : s.ObstacleGenerator.Obstacle1;
         Assert.Equal(seen, prefab.tag);
-        Place(prefab, -30, Z(rival) + 20, 1);
+        Place(prefab, -30, Z(rival) + 20);
         Run(0.1f);
         if (seen == "Tree")
         {
@@ -381,34 +384,48 @@ public class RaceTests : TestBase
         Assert.Equal(o, Speed());
     }
 
-    [Fact]
-    public void J9_ABlastArea_SlowsARivalEnteringIt_ToAFifthForTheBlastDuration()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J9_ABlastArea_SlowsTheRunnerBehindTheBlaster_ToAFifthForTheBlastDuration(bool playerBlasts)
     {
-        var s = Race("-");
-        var blaster = s.Rivals.First(r => r.activeSelf && r.transform.position.x == -30).GetComponent<EnemyAI>();
-        var rival = s.Rivals.First(r => r.activeSelf && r.transform.position.x == -15);
-        var e = rival.GetComponent<EnemyAI>();
-        rival.transform.position = new Vector3(-15, 1, Z(blaster.gameObject) + 10);
-        blaster.EnableBlast();
-        Run(0.05f);
-        Assert.Equal(e.OriginalEnemySpeed / 5, Runs(rival, 1), 2);
-        Run(e.BlastDurationTime - 1);
-        Assert.Equal(e.OriginalEnemySpeed, e.EnemySpeed);
-    }
-
-    [Fact]
-    public void J9_ABlastArea_SlowsThePlayerEnteringIt_ToAFifthForTheBlastDuration()
-    {
+        PlayerPrefs.SetInt("TotalRadius", 1);
         var s = Race();
         var player = s.Characters[0];
         var p = player.GetComponent<PlayerController>();
         var rival = Lone(s, 15);
-        rival.transform.position = new Vector3(15, 1, Z(player) - 10); // its deflector stays ahead of it
-        rival.GetComponent<EnemyAI>().EnableBlast();
+        var e = rival.GetComponent<EnemyAI>();
+        rival.transform.position = new Vector3(15, 1, Z(player) + (playerBlasts ? -10 : 10));
+        if (playerBlasts) Engine.Tap(s.RadiusBlastButton);
+        else e.EnableBlast();
         Run(0.05f);
-        Assert.Equal(p.OriginalPlayerSpeed / 5, Runs(player, 1), 2);
-        Run(p.BlastDurationTime - 1);
-        Assert.Equal(p.OriginalPlayerSpeed * 0.5f, Runs(player, 0.5f), 2);
+        var victim = playerBlasts ? rival : player;
+        float speed = playerBlasts ? e.OriginalEnemySpeed : p.OriginalPlayerSpeed;
+        float duration = playerBlasts ? e.BlastDurationTime : p.BlastDurationTime;
+        Assert.Equal(speed / 5 * (duration - 0.2f), Runs(victim, duration - 0.2f), 1);
+        Run(0.3f);
+        Assert.Equal(speed * 0.5f, Runs(victim, 0.5f), 2);
+    }
+
+    [Fact]
+    public void J3_AnArrowHitsAStandingRunner_AndPassesOverASlidingOne()
+    {
+        var s = Race();
+        s.AIBots.SetActive(false);
+        var player = s.Characters[0];
+        var p = player.GetComponent<PlayerController>();
+        var arrows = s.ObstacleGenerator.RollingBallTrigger.GetComponent<RollingBallsTriggering>().ArrowContainer;
+        var arrow = Place(arrows, 0, Z(player) + 10);
+        Engine.Press(KeyCode.S);
+        Run(0.4f);
+        Assert.True(Z(player) > Z(arrow) + 2);
+        Assert.False(arrow == null);
+        Assert.Equal(p.PlayerSpeed, Runs(player, 1), 2);
+
+        arrow = Place(arrows, 0, Z(player) + 10);
+        Run(0.4f);
+        Assert.True(arrow == null);
+        Assert.Equal(p.OriginalPlayerSpeed / arrows.GetComponent<AttackObstacle>().EffectAmount, Runs(player, 1), 2);
     }
 
     [Fact]

@@ -41,6 +41,7 @@ namespace UnityEngine
             fixedAccumulator = 0;
             Input.Clear();
             Physics.Clear();
+            Physics.ignoredLayers.Clear();
             Application.activeScene = "";
             Resetting?.Invoke();
         }

@@ -47,6 +47,7 @@ namespace UnityEngine
         internal bool inScene;
         internal readonly List<Component> components = new List<Component>();
         public string tag = "Untagged";
+        public int layer;
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
@@ -262,6 +263,7 @@ namespace UnityEngine
         {
             var dst = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             dst.tag = src.tag;
+            dst.layer = src.layer;
             dst.active = src.active;
             if (parent != null) dst.transform.SetParent(parent, false);
             dst.transform.localPosition = src.transform.localPosition;

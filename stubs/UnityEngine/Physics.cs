@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, plainly: axis-aligned box colliders, rigidbodies integrated in the
 // fixed step with gravity, forces and drag, dynamic bodies pushed out of solid colliders, trigger
-// enter messages and raycasts. Also Renderer, whose bounds follow its transform.
+// enter messages and raycasts, with the project's layer collision matrix and the default raycast
+// mask. Also Renderer, whose bounds follow its transform.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,8 +61,22 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        /// <summary>The project's layer collision matrix: the pairs of layers that never touch.</summary>
+        internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        /// <summary>Layer 2, which Raycast's default mask skips.</summary>
+        const int IgnoreRaycastLayer = 2;
 
         internal static void Clear() => touching = new HashSet<(Collider, Collider)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignoredLayers.Add(pair);
+            else ignoredLayers.Remove(pair);
+        }
+
+        static bool Ignored(Collider a, Collider b) =>
+            ignoredLayers.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)));
 
         static List<Collider> Colliders() => Engine.objects
             .Where(o => !o.destroyed && o.activeInHierarchy)
@@ -84,7 +99,7 @@ namespace UnityEngine
             var withBody = colliders.Select(c => (c, rb: c.attachedRigidbody)).ToList();
             foreach (var b in bodies.Where(b => !b.isKinematic && b.detectCollisions))
                 foreach (var own in withBody.Where(p => p.rb == b && !p.c.isTrigger).Select(p => p.c))
-                    foreach (var (other, rb) in withBody.Where(p => p.rb != b && !p.c.isTrigger))
+                    foreach (var (other, rb) in withBody.Where(p => p.rb != b && !p.c.isTrigger && !Ignored(own, p.c)))
                         PushOut(b, own, other, rb != null && !rb.isKinematic && rb.detectCollisions ? 0.5f : 1f);
 
             // Bounds are taken once, after the bodies have moved.
@@ -95,7 +110,7 @@ namespace UnityEngine
                 {
                     var (a, ra, aBox) = placed[i];
                     var (c, rc, cBox) = placed[j];
-                    if (!(a.isTrigger || c.isTrigger) || (ra == null && rc == null) || ra == rc) continue;
+                    if (!(a.isTrigger || c.isTrigger) || (ra == null && rc == null) || ra == rc || Ignored(a, c)) continue;
                     if ((ra != null && !ra.detectCollisions) || (rc != null && !rc.detectCollisions)) continue;
                     if (!aBox.Intersects(cBox)) continue;
                     now.Add((a, c));
@@ -138,7 +153,7 @@ namespace UnityEngine
             hitInfo = default;
             var dir = direction.normalized;
             float best = float.MaxValue;
-            foreach (var c in Colliders())
+            foreach (var c in Colliders().Where(c => c.gameObject.layer != IgnoreRaycastLayer))
             {
                 var b = c.bounds;
                 if (b.Contains(origin)) continue;
