@@ -51,8 +51,8 @@ public class RaceScene
         return c;
     }
 
-    static BoxCollider Box(GameObject go, float sx, float sy, float sz, bool trigger, float cz = 0) =>
-        Add<BoxCollider>(go, b => { b.size = new Vector3(sx, sy, sz); b.center = new Vector3(0, 0, cz); b.isTrigger = trigger; });
+    static BoxCollider Box(GameObject go, float sx, float sy, float sz, bool trigger, float cy = 0) =>
+        Add<BoxCollider>(go, b => { b.size = new Vector3(sx, sy, sz); b.center = new Vector3(0, cy, 0); b.isTrigger = trigger; });
 
     static AudioSource Sound(string tag)
     {
@@ -227,7 +227,7 @@ public class RaceScene
     {
         // The arrows fly at head height: into a standing runner, over a sliding one.
         var arrows = Obj("ArrowContainer", tag: "Arrow");
-        Box(arrows, 12, 1.2f, 2, true).center = new Vector3(0, 1.5f, 0);
+        Box(arrows, 12, 1.2f, 2, true, cy: 1.5f);
         Add<AttackObstacle>(arrows, a => { a.EffectDuration = 2; a.EffectAmount = 2; a.ParticleEffect = Effect("ArrowHitEffect"); });
         return Engine.MakePrefab(arrows);
     }
@@ -239,8 +239,7 @@ public class RaceScene
         var r = Obj(name, parent, x, 1, 0, active: false, tag: tag);
         Add<Rigidbody>(r);
         var collider1 = Box(r, 4, 2, 2, false);
-        var collider2 = Box(r, 4, 0.8f, 2, false); // the slide: low, at the feet
-        collider2.center = new Vector3(0, -0.6f, 0);
+        var collider2 = Box(r, 4, 0.8f, 2, false, cy: -0.6f); // the slide: low, at the feet
         collider2.enabled = false;
         var anim = Add<Animator>(r, a => { a.clipLengths["Attack"] = 0.5f; a.clipLengths["Jump"] = 0.8f; a.clipLengths["Slide"] = 0.5f; });
 

@@ -112,7 +112,6 @@ public static class PhotonNetwork
     public static bool connected { get; internal set; }
     public static bool insideLobby { get; internal set; }
     public static Room room { get; internal set; }
-    internal static bool isMasterClient => room != null && room.master == player;
     public static PhotonPlayer[] playerList => room == null ? new PhotonPlayer[0] : room.players.ToArray();
 
     /// <summary>OnConnectedToMaster, or OnFailedToConnectToPhoton where the server is unreachable.</summary>
@@ -186,7 +185,7 @@ public static class PhotonNetwork
     /// other clients follow where automaticallySyncScene is on.</summary>
     public static void LoadLevel(string levelName)
     {
-        if (isMasterClient) PhotonServer.LoadLevel(player, levelName);
+        PhotonServer.LoadLevel(player, levelName);
         Application.LoadLevel(levelName);
     }
 

@@ -86,8 +86,9 @@ public static class PhotonServer
         finally { instantiating = null; }
     }
 
-    /// <summary>Host: the room's master client, another player, loads a level. It becomes the room's
-    /// level, and this client, in that room with automaticallySyncScene on, loads it at the next frame.</summary>
+    /// <summary>A room's master client loads a level: it becomes the room's level. Where the master is
+    /// another player (for the host), this client, in that room with automaticallySyncScene on, loads
+    /// it at the next frame. Nothing happens for a player who is no room's master.</summary>
     public static void LoadLevel(PhotonPlayer master, string levelName)
     {
         var room = rooms.FirstOrDefault(r => r.master == master);

@@ -40,7 +40,6 @@ namespace UnityEngine
             Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
             fixedAccumulator = 0;
             Input.Clear();
-            Physics.Clear();
             Physics.ignoredLayers.Clear();
             Application.activeScene = "";
             Resetting?.Invoke();
@@ -50,6 +49,7 @@ namespace UnityEngine
         {
             foreach (var o in objects) { o.destroyed = true; foreach (var c in o.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroys.Clear();
+            Physics.Clear();
             building = true;
         }
 
@@ -128,7 +128,6 @@ namespace UnityEngine
         static void LoadLevelNow(string name)
         {
             ClearScene();
-            Physics.Clear();
             Application.activeScene = name;
             Debug.Log("Level loaded: " + name);
             if (sceneBuilders.TryGetValue(name, out var build)) build();

@@ -73,6 +73,13 @@ namespace UnityEngine
             if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
+            ActiveChanged(was);
+        }
+
+        /// <summary>After a change that may have shown or hidden the object: coroutines stop on hiding,
+        /// Awake runs on first showing.</summary>
+        internal void ActiveChanged(bool was)
+        {
             if (was && !activeInHierarchy) Engine.StopCoroutinesUnder(this);
             if (!was && activeInHierarchy) Engine.AwakeUnder(this);
         }
@@ -174,8 +181,7 @@ namespace UnityEngine
             _parent = p;
             p?.children.Add(this);
             if (worldPositionStays) { position = pos; rotation = rot; }
-            if (was && !gameObject.activeInHierarchy) Engine.StopCoroutinesUnder(gameObject);
-            if (!was && gameObject.activeInHierarchy) Engine.AwakeUnder(gameObject);
+            gameObject.ActiveChanged(was);
         }
 
         public Vector3 lossyScale => _parent == null ? localSc : Vector3.Scale(_parent.lossyScale, localSc);

@@ -68,15 +68,11 @@ namespace UnityEngine
 
         internal static void Clear() => touching = new HashSet<(Collider, Collider)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignoredLayers.Add(pair);
-            else ignoredLayers.Remove(pair);
-        }
+        static (int, int) LayerPair(int layer1, int layer2) => (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 
-        static bool Ignored(Collider a, Collider b) =>
-            ignoredLayers.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)));
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Add(LayerPair(layer1, layer2));
+
+        static bool Ignored(Collider a, Collider b) => ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer));
 
         static List<Collider> Colliders() => Engine.objects
             .Where(o => !o.destroyed && o.activeInHierarchy)
