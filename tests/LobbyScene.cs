@@ -51,9 +51,10 @@ public class LobbyScene
         return new LobbyScene { lobby = l, loading = lp };
     }
 
-    static Text Label(string name, GameObject parent)
+    /// <summary>A UI text under parent.</summary>
+    public static Text Label(string name, GameObject parent)
     {
-        var t = new GameObject(name, typeof(Text));
+        var t = new GameObject(name, typeof(RectTransform), typeof(Text));
         t.transform.SetParent(parent.transform);
         return t.GetComponent<Text>();
     }

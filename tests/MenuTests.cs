@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
+using static LobbyScene;
 
 /// <summary>The menu scenes (shop, diamond store, character and outfit choice, waiting panels),
 /// leaving the race, and the ragdoll.</summary>
@@ -18,13 +19,6 @@ public class MenuTests : TestBase
         Engine.RegisterScene("JungleScene", () => race = RaceScene.Build());
         Application.LoadLevel("JungleScene");
         Run(5);
-    }
-
-    static Text Label(string name, GameObject parent)
-    {
-        var go = new GameObject(name, typeof(RectTransform), typeof(Text));
-        go.transform.SetParent(parent.transform);
-        return go.GetComponent<Text>();
     }
 
     static AudioSource SoundManagerObject()
