@@ -531,10 +531,10 @@ public class EnemyAI : MonoBehaviour
                         
                         TriggerJump();
                     }
-                }
-                else
-                {
-                    gameObject.GetComponent<Attack>().TriggerAttackFunction();
+                    else
+                    {
+                        gameObject.GetComponent<Attack>().TriggerAttackFunction();
+                    }
                 }
 
                 if(hit.transform.tag == "Enemy")

@@ -45,7 +45,8 @@ public class FinishLineScript : MonoBehaviour
             
         }
 
-        if(collider.tag == "Player")
+        // playerPosition is 0 until the player is placed, so a second crossing scores nothing.
+        if(collider.tag == "Player" && playerPosition == 0)
         {
             if (MultiPlayerSceneFlag.multiPlayerFlag == true)
             {

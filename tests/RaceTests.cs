@@ -317,6 +317,22 @@ public class RaceTests : TestBase
     }
 
     [Fact]
+    public void J8_ARivalJumpsOverASlowerRivalAhead_WithoutAttackingIt()
+    {
+        var s = Race("-");
+        foreach (var r in Rivals(s)) r.SetActive(false);
+        var (slow, fast) = (s.Rivals[0], s.Rivals[3]); // Ninja, and BruceLee, who throws at once
+        slow.SetActive(true);
+        fast.SetActive(true);
+        slow.transform.position = new Vector3(-30, 1, 500);
+        fast.transform.position = new Vector3(-30, 1, 490); // within sensorLength, not yet passed
+        Run(2 / 60f);
+        Assert.True(fast.GetComponent<EnemyAI>().JumpFlag);
+        Assert.True(fast.GetComponent<Attack>().EnableAttackFlag);
+        Assert.False(fast.GetComponent<Attack>().ShurikenContainer.activeSelf);
+    }
+
+    [Fact]
     public void J8_ARivalPicksUpPowerUps_AndRunsTheirEffects()
     {
         var s = Race("-");
