@@ -309,9 +309,10 @@ public class GameController: MonoBehaviour
     public void Update()
     {
         // On Android, KeyCode.Escape is the back button. Pressing it leaves the race at once for
-        // character selection.
+        // character selection, unfrozen as OnClickMainMenu leaves it.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            Time.timeScale = 1;
             Application.LoadLevel("CharacterSelectionScene");
         }
     }

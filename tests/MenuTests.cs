@@ -276,8 +276,10 @@ public class MenuTests : TestBase
         Assert.Equal("MainMenu", Application.loadedLevelName);
 
         LoadRace();
+        race.GameController.TriggerRaceFinished();
         Engine.Press(KeyCode.Escape);
         Engine.Step(Frame);
         Assert.Equal("CharacterSelectionScene", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
     }
 }
