@@ -39,14 +39,13 @@ public class Attack: MonoBehaviour {
 		if (this.gameObject.tag == "Player") {
 			Debug.Log ("Player tag");
 			// In multiplayer the binding is deferred to the coroutine, which filters by name. In
-			// single player every object running this Start binds the buttons below, so the last
-			// one to start owns them.
+			// single player the player object binds the buttons below, whenever rivals start.
 			if (MultiPlayerSceneFlag.multiPlayerFlag) {
 				Debug.Log ("Multi flag");
 				StartCoroutine ("MultiplayerUIButtonsAssociations");
 			}
 		}
-		if (!MultiPlayerSceneFlag.multiPlayerFlag) {
+		if (!MultiPlayerSceneFlag.multiPlayerFlag && this.gameObject.tag == "Player") {
 			PointerTrackerAttackButton.obj = this.gameObject.GetComponent<Attack> ();
 			PointerTrackerDoubleJump.obj = this.gameObject.GetComponent<PlayerController> ();
 			PointerTrackerSpeedBooster.obj = this.gameObject.GetComponent<PlayerController> ();

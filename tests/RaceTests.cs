@@ -118,6 +118,8 @@ public class RaceTests : TestBase
     public void J5_AttackButton_ThrowsTheShuriken_AndBlocksTheAttackForTheDelay()
     {
         var s = Race();
+        s.Rivals.First(r => !r.activeSelf).SetActive(true); // a rival that starts after the player
+        Run(1 / 60f);
         s.AIBots.SetActive(false);
         s.AttackSound.playCount = 0; // rivals attack with the same sound
         var ninja = s.Characters[0];
