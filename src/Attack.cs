@@ -274,6 +274,7 @@ public class Attack: MonoBehaviour {
 					ShurikenContainer.gameObject.GetComponent<ShurikenMover> ().xValue = this.gameObject.transform.position.x;
 					ShurikenContainer.gameObject.GetComponent<ShurikenMover> ().difference = 0;
 					ShurikenContainer.SetActive (true);
+					StartCoroutine ("DisableShuriken");
 					HitSound.Play ();
 					StartCoroutine ("AttackTransition");
 				}

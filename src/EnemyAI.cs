@@ -109,7 +109,7 @@ public class EnemyAI : MonoBehaviour
                 // JumpHeight is reached; this line then only clears it again.
                 yield return new WaitForSeconds(TransitionTime + 0.5f);
             }
-            if(DoubleJumpFlag == true)
+            else if(DoubleJumpFlag == true)
             {
                 StartCoroutine("DisableTransition", 1.2f);
                 yield return new WaitForSeconds(TransitionTime + 0.7f);

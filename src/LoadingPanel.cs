@@ -23,9 +23,9 @@ public class LoadingPanel : MonoBehaviour {
 
         if (m != n)
         {
-            // Counts down once per elapsed second; nothing clamps it at zero, so it goes negative
-            // unless the lobby stops reading it.
-            LoadingTime--;
+            // Counts down by the seconds elapsed since the last change; nothing clamps it at zero,
+            // so it goes negative unless the lobby stops reading it.
+            LoadingTime -= n - m;
             Timer.text = "" + LoadingTime;
             m = n;
         }

@@ -14,11 +14,9 @@ public class MoveBallsLeft : MonoBehaviour
         r2 = Random.Range(1f, 21);
     }
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate runs once per physics step, so the push does not grow with frame rate.
+    void FixedUpdate()
     {
-        // This is added every frame rather than every physics step, so the push grows with frame
-        // rate.
         rb.AddForce(-10, 0, -r2, ForceMode.Acceleration);
     }
 }

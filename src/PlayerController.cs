@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour
                     StartCoroutine("DisableTransition",1f);
                     yield return new WaitForSeconds(TransitionTime + 0.5f);
                 }
-                if (DoubleJumpFlag == true)
+                else if (DoubleJumpFlag == true)
                 {
                     StartCoroutine("DisableTransition", 1.2f);
                     yield return new WaitForSeconds(TransitionTime + 0.7f);

@@ -80,6 +80,8 @@ public class PlayerEnablerGrassLand : Photon.MonoBehaviour
             // fighting them.
             playerRigidBody.useGravity = false;
             CameraTarget.SetActive(false);
+            // Until the first state arrives the car eases toward where it was spawned.
+            position = transform.position;
             StartCoroutine("Alive");
         }
     }

@@ -23,10 +23,10 @@ public class WaitingPanelScript : MonoBehaviour
         //retrieving the current time that has elapsed since the scene was loaded:
         n = (int)(Time.time - SceneStartTime);
 
-        // Fires once per whole elapsed second, decrementing the countdown by one each time.
+        // Fires when the whole elapsed seconds change, taking off each second that passed.
         if (m != n)
         {
-            LoadingTime -= 1;
+            LoadingTime -= n - m;
             Timer.text = "" + LoadingTime;
             m = n;
         }

@@ -549,17 +549,17 @@ public class RaceTests : TestBase
     }
 
     [Fact]
-    public void J13_RollingBallsArePushedSidewaysAndBackEveryFrame()
+    public void J13_RollingBallsArePushedSidewaysAndBackEveryPhysicsStep()
     {
         RaceScene.Build();
         var r = GameObject.Find("ObstacleGenerator").GetComponent<ObstacleGenerator>().RollingBallTrigger.GetComponent<RollingBallsTriggering>();
         var left = Place(r.LeftRollingBalls, 30, 5000).GetComponent<Rigidbody>();
         var right = Place(r.RightRollingBalls, -30, 5000).GetComponent<Rigidbody>();
         for (int i = 0; i < 10; i++) Engine.Step(Time.fixedDeltaTime);
-        // Ten Updates add -10 (left) or +10 (right) sideways and -1..-21 back as acceleration; nine steps applied them.
-        Assert.Equal(-10 * Time.fixedDeltaTime * 9, left.velocity.x, 3);
-        Assert.Equal(10 * Time.fixedDeltaTime * 9, right.velocity.x, 3);
-        Assert.All(new[] { left, right }, b => Assert.InRange(b.velocity.z, -21 * Time.fixedDeltaTime * 9, -1 * Time.fixedDeltaTime * 9));
+        // Ten steps each add -10 (left) or +10 (right) sideways and -1..-21 back as acceleration.
+        Assert.Equal(-10 * Time.fixedDeltaTime * 10, left.velocity.x, 3);
+        Assert.Equal(10 * Time.fixedDeltaTime * 10, right.velocity.x, 3);
+        Assert.All(new[] { left, right }, b => Assert.InRange(b.velocity.z, -21 * Time.fixedDeltaTime * 10, -1 * Time.fixedDeltaTime * 10));
     }
 
     [Fact]
