@@ -885,7 +885,8 @@ public class PlayerController : MonoBehaviour
 
     }
 
-    void FixedUpdate()
+    // Touches are read every frame, since a touch is in its Began phase for one frame only.
+    void LateUpdate()
     {
         if (MultiPlayerSceneFlag.multiPlayerFlag == true)
         {

@@ -122,6 +122,14 @@ public class RaceStartTests : TestBase
         Engine.SetTouches();
         Run(0.5f);
         Assert.Equal(2, player.CurrentLane);
+        // A touch that begins in a short frame with no physics step is still where the swipe starts.
+        Engine.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(500, 100) });
+        Engine.Step(1f / 500f);
+        Engine.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(400, 100) });
+        Run(0.1f);
+        Engine.SetTouches();
+        Run(0.5f);
+        Assert.Equal(1, player.CurrentLane);
 
         runner.transform.position = new Vector3(-15, -2, 300);
         Engine.Step(1f / 60f);
