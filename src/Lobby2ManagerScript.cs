@@ -545,8 +545,10 @@ public class Lobby2ManagerScript : MonoBehaviour
         }
         NamePanel.SetActive(false);
 
-        LobbyPanel.SetActive(false);
-        ConnectingPanel.SetActive(true);
+        // Start may have joined the lobby already; it then stays shown, as the connect call below
+        // does nothing while connected.
+        LobbyPanel.SetActive(PhotonNetwork.insideLobby);
+        ConnectingPanel.SetActive(!PhotonNetwork.insideLobby);
         ConnectionFailedPanel.SetActive(false);
 
         PhotonNetwork.ConnectUsingSettings(Version);

@@ -78,6 +78,10 @@ public class MultiplayerTests : TestBase
         Assert.True(l.LobbyPanel.activeSelf);
         Assert.False(l.ConnectingPanel.activeSelf);
         Assert.True(MultiPlayerSceneFlag.multiPlayerFlag);
+        l.ClickConnectButton(); // already in the lobby
+        Step(); Step();
+        Assert.True(l.LobbyPanel.activeSelf);
+        Assert.False(l.ConnectingPanel.activeSelf);
 
         PhotonServer.reachable = false;
         Step();
