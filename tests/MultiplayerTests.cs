@@ -182,11 +182,13 @@ public class MultiplayerTests : TestBase
     }
 
     [Fact]
-    public void J30_SlotAndWait_FourthJoinerTakesSlot4AfterThreeEarlierJoiners()
+    public void J30_SlotAndWait_FourthJoinerTakesSlot4AfterThreeEarlierJoiners_NotCountingOneWhoLeft()
     {
         var s = JoinedLobby();
-        foreach (var name in new[] { "Ann", "Bob", "Cid" })
-            PhotonServer.RPC(PhotonServer.Join("Jungle_A", name), Lobby, "IncrementSpawnPoint", PhotonTargets.AllBufferedViaServer);
+        var joiners = new[] { "Ann", "Bob", "Dan", "Cid" }.Select(name => PhotonServer.Join("Jungle_A", name)).ToArray();
+        foreach (var joiner in joiners)
+            PhotonServer.RPC(joiner, Lobby, "IncrementSpawnPoint", PhotonTargets.AllBufferedViaServer);
+        PhotonServer.Leave(joiners[2]); // Dan, who is no longer counted
         Refresh();
         s.Rows[0].JoinRoomClick();
         Step();

@@ -57,12 +57,14 @@ public static class PhotonServer
         return player;
     }
 
-    /// <summary>A player leaves its room; an empty room closes.</summary>
-    internal static void Leave(PhotonPlayer player)
+    /// <summary>Host: a player leaves its room, and the RPCs it buffered are dropped, as the server does
+    /// by default; an empty room closes.</summary>
+    public static void Leave(PhotonPlayer player)
     {
         var room = rooms.FirstOrDefault(r => r.players.Contains(player));
         if (room == null) return;
         room.players.Remove(player);
+        room.buffered.RemoveAll(rpc => rpc.sender == player);
         if (room.playerCount == 0) rooms.Remove(room);
         if (player == PhotonNetwork.player) PhotonNetwork.room = null;
     }
