@@ -68,6 +68,11 @@ public class Lobby2ManagerScript : MonoBehaviour
         // Slot counter starts at 1 and is raised by one buffered RPC per joining client, so a
         // later joiner sees how many joined before it.
         SpawnPoint = 1;
+        // The spawn points an earlier session marked are free again.
+        NetworkManager.SpawnPoint1_Occupied = false;
+        NetworkManager.SpawnPoint2_Occupied = false;
+        NetworkManager.SpawnPoint3_Occupied = false;
+        NetworkManager.SpawnPoint4_Occupied = false;
 
 
         LoadLevelFlag = false;
@@ -233,14 +238,14 @@ public class Lobby2ManagerScript : MonoBehaviour
         PhotonPlayer[] players = PhotonNetwork.playerList;
         if (players.Length == 1)
         {
-            LP = GameObject.Find("LoadingPanel").GetComponent<LoadingPanel>();
+            LP = LoadingPanel.GetComponent<LoadingPanel>();
             // Alone in the room the wait is 60 seconds; with company it drops to 30, and each new
             // join resets it.
             LP.LoadingTime = 60;
         }
         if (players.Length > 1)
         {
-            LP = GameObject.Find("LoadingPanel").GetComponent<LoadingPanel>();
+            LP = LoadingPanel.GetComponent<LoadingPanel>();
             LP.LoadingTime = 30;
         }
     }

@@ -206,19 +206,25 @@ public class MultiplayerTests : TestBase
     }
 
     [Fact]
-    public void J30_SlotAndWait_AloneAtZeroShowsNoOneJoined()
+    public void J30_SlotAndWait_AloneAtZeroShowsNoOneJoined_ALateJoinerSetsThirty()
     {
+        NetworkManager.SpawnPoint1_Occupied = true; // as an earlier session in slot 2 left it
         var s = JoinedLobby();
         s.lobby.CreateRoomPanelButton();
         Step();
         Assert.Equal(60, s.loading.LoadingTime);
         Engine.Run(3.1f);
         Assert.Equal("Player1", NetworkManager.PlayerNameGivenAtLobby);
+        Assert.False(NetworkManager.SpawnPoint1_Occupied);
         Engine.Run(57.5f);
         Assert.True(s.lobby.NoOneHasJoinedPanel.activeSelf);
         Assert.False(s.lobby.LobbyPanel.activeSelf);
         Assert.True(PhotonNetwork.room.open);
         Assert.DoesNotContain(PhotonServer.sent, r => r.method == "LoadMultiPlayerLevel");
+
+        PhotonServer.RPC(PhotonServer.Join(PhotonNetwork.room.name, "Ann"), Lobby, "IncreaseLoadingTime", PhotonTargets.All);
+        Step();
+        Assert.Equal(30, s.loading.LoadingTime);
         Assert.Empty(Engine.errors);
     }
 
