@@ -204,7 +204,7 @@ public class RaceScene
         });
 
         var finish = Obj("FinishLine", z: 700);
-        Box(finish, 100, 20, 2, true);
+        Box(finish, 100, 40, 2, true, 10); // a gate above the top of a double jump
         s.FinishLine = Add<FinishLineScript>(finish, f => { f.playerPositionText = positionText; f.RewardText = rewardText; });
 
         s.Camera = Obj("Main Camera", y: 10, z: -20);

@@ -13,9 +13,9 @@ public class RaceStartTests : TestBase
         return scene;
     }
 
-    static void Cross(GameObject runner, RaceScene scene)
+    static void Cross(GameObject runner, RaceScene scene, float y = 0)
     {
-        runner.transform.position = scene.FinishLine.transform.position;
+        runner.transform.position = scene.FinishLine.transform.position + new Vector3(0, y, 0);
         Engine.Step(0.02f);
     }
 
@@ -149,7 +149,7 @@ public class RaceStartTests : TestBase
         rivals[1].transform.position = new Vector3(0, 1, 600);
         Engine.Step(1f / 60f);
         Cross(rivals[1], scene);
-        Cross(scene.Characters[0], scene);
+        Cross(scene.Characters[0], scene, scene.Characters[0].GetComponent<PlayerController>().DoubleJumpHeight);
 
         Assert.Equal("Position :3", scene.FinishLine.playerPositionText.text);
         Assert.Equal(25, scene.FinishLine.Reward);
