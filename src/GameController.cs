@@ -70,7 +70,7 @@ public class GameController: MonoBehaviour
     private List<int> ObstaclesTypes;
     private int[] ObstaclesTypesArray;
     public GameObject[] JungleMapObstacles;
-    private GameObject Obscaleobj;
+    private GameObject ObstacleObject;
     private GameObject Obscaleobj1;
     /// <summary>
     /// Track length in world Z units. Obstacle rows are placed from Z = 10 up to and including this
@@ -92,8 +92,8 @@ public class GameController: MonoBehaviour
     {
         // ObstacleTypeNumber indexes JungleMapObstacles directly. Senders must keep it in
         // 0..Length-1.
-        Obscaleobj = (GameObject)Instantiate(JungleMapObstacles[ObstacleTypeNumber]);
-        Obscaleobj.transform.position = new Vector3(LanePosition, 0, ZPosition);
+        ObstacleObject = (GameObject)Instantiate(JungleMapObstacles[ObstacleTypeNumber]);
+        ObstacleObject.transform.position = new Vector3(LanePosition, 0, ZPosition);
     }
 
     /// <summary>
@@ -119,10 +119,10 @@ public class GameController: MonoBehaviour
             {
                 ObstaclesPositions.Add(i);
 
-                // Integer Random.Range excludes its max, so t is always a valid index into
-                // JungleMapObstacles.
-                int t = UnityEngine.Random.Range(0, JungleMapObstacles.Length);
-                ObstaclesTypes.Add(t);
+                // Integer Random.Range excludes its max, so obstacleType is always a valid index
+                // into JungleMapObstacles.
+                int obstacleType = UnityEngine.Random.Range(0, JungleMapObstacles.Length);
+                ObstaclesTypes.Add(obstacleType);
 
 
                 // Only this one client sends obstacle RPCs. If more than one client sent them,
@@ -131,31 +131,31 @@ public class GameController: MonoBehaviour
                 {
                     // This draws a value in 1..5 (the upper bound 6 is excluded). The five values
                     // map to lane X positions -30, -15, 0, 15 and 30, which are 15 units apart.
-                    int multyplayerLanePosition = UnityEngine.Random.Range(1, 6);
+                    int multiplayerLanePosition = UnityEngine.Random.Range(1, 6);
 
-                    if (multyplayerLanePosition == 1)
+                    if (multiplayerLanePosition == 1)
                     {
                         // AllBufferedViaServer routes the call through the server to every client,
                         // including the sender, so the host's copy arrives in the same order as
                         // everyone else's. The arguments must match GenerateSingleObstacle's
                         // parameters: a float, then two ints.
-                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { -30f, i, t });
+                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { -30f, i, obstacleType });
                     }
-                    if (multyplayerLanePosition == 2)
+                    if (multiplayerLanePosition == 2)
                     {
-                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { -15f, i, t });
+                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { -15f, i, obstacleType });
                     }
-                    if (multyplayerLanePosition == 3)
+                    if (multiplayerLanePosition == 3)
                     {
-                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 0f, i, t });
+                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 0f, i, obstacleType });
                     }
-                    if (multyplayerLanePosition == 4)
+                    if (multiplayerLanePosition == 4)
                     {
-                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 15f, i, t });
+                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 15f, i, obstacleType });
                     }
-                    if (multyplayerLanePosition == 5)
+                    if (multiplayerLanePosition == 5)
                     {
-                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 30f, i, t });
+                        PhotonView.Get(this).RPC("GenerateSingleObstacle", PhotonTargets.AllBufferedViaServer, new object[] { 30f, i, obstacleType });
                     }
                 }
                 // The gap is redrawn on every pass, and i only grows. The loop therefore ends once

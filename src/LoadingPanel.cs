@@ -6,28 +6,28 @@ public class LoadingPanel : MonoBehaviour {
     public GameObject LoadingText;
     public Text Timer;
     public float SceneStartTime;
-    int n, m;
+    int elapsedSeconds, countedSeconds;
 
     void Start()
     {
         SceneStartTime = Time.time;
-        n = 0;
-        m = 0;
+        elapsedSeconds = 0;
+        countedSeconds = 0;
     }
 
     void Update()
     {
 
         // Whole seconds since Start; a change in this value marks one elapsed second.
-        n = (int)(Time.time - SceneStartTime);
+        elapsedSeconds = (int)(Time.time - SceneStartTime);
 
-        if (m != n)
+        if (countedSeconds != elapsedSeconds)
         {
             // Counts down by the seconds elapsed since the last change; nothing clamps it at zero,
             // so it goes negative unless the lobby stops reading it.
-            LoadingTime -= n - m;
+            LoadingTime -= elapsedSeconds - countedSeconds;
             Timer.text = "" + LoadingTime;
-            m = n;
+            countedSeconds = elapsedSeconds;
         }
 
 

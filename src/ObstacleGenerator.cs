@@ -46,11 +46,11 @@ public class ObstacleGenerator : MonoBehaviour
         var tempTemplate = tempObstacle;
         var minZPos = this.gameObject.transform.position.z;
         var maxZPos = this.gameObject.transform.position.z + 600;
-        var a = 0;
+        var pass = 0;
         while (minZPos < maxZPos)
         {
-            a++;
-            Debug.Log(this.gameObject.name + " :" + a);
+            pass++;
+            Debug.Log(this.gameObject.name + " :" + pass);
             // The step is an integer from 20 to 39. Items therefore start at least 20 ahead, and
             // with 600 units of track about 16 to 30 are placed.
             minZPos = minZPos + Random.Range(20, 40);
@@ -89,24 +89,24 @@ public class ObstacleGenerator : MonoBehaviour
                 tempObstacle = PowerUp4;
             // Picks one of five lanes 15 apart, from x = -30 to 30. The x value is absolute, while
             // z follows this object.
-            var rd = Random.Range(1, 6);
-            if (rd == 1)
+            var lane = Random.Range(1, 6);
+            if (lane == 1)
             {
                 GameObject.Instantiate(tempObstacle, new Vector3(-30, 0, minZPos), tempObstacle.transform.rotation);
             }
-            else if (rd == 2)
+            else if (lane == 2)
             {
                 GameObject.Instantiate(tempObstacle, new Vector3(-15, 0, minZPos), tempObstacle.transform.rotation);
             }
-            else if (rd == 3)
+            else if (lane == 3)
             {
                 GameObject.Instantiate(tempObstacle, new Vector3(0, 0, minZPos), tempObstacle.transform.rotation);
             }
-            else if (rd == 4)
+            else if (lane == 4)
             {
                 GameObject.Instantiate(tempObstacle, new Vector3(15, 0, minZPos), tempObstacle.transform.rotation);
             }
-            else if (rd == 5)
+            else if (lane == 5)
             {
                 GameObject.Instantiate(tempObstacle, new Vector3(30, 0, minZPos), tempObstacle.transform.rotation);
             }

@@ -128,9 +128,9 @@ public class PlayerEnablerGrassLand : Photon.MonoBehaviour
         else
         {
             float x = (float)stream.ReceiveNext();
-            float y = (float)stream.ReceiveNext();
+            float z = (float)stream.ReceiveNext();
             // Received z is shifted by 23 units; y keeps the local height.
-            position = new Vector3(x, transform.position.y, y + 23f);
+            position = new Vector3(x, transform.position.y, z + 23f);
         }
     }
 

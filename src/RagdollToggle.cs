@@ -3,14 +3,14 @@ using UnityEngine.AI;
 
 public class RagdollToggle : MonoBehaviour {
 	
-	private Transform[] rs;
+	private Transform[] bones;
 	private bool ragDollActivated;
 	
 	// Use this for initialization
 	void Start () {
 		
 		// This includes the object's own Transform, so a Rigidbody on the root is toggled too.
-		rs = transform.GetComponentsInChildren<Transform>();
+		bones = transform.GetComponentsInChildren<Transform>();
 		// Starts in the animated state.
 		DisableRagDoll ();
 	}
@@ -37,7 +37,7 @@ public class RagdollToggle : MonoBehaviour {
 	
 	void EnableRagDoll()
 	{
-		foreach (Transform bone in rs) {
+		foreach (Transform bone in bones) {
 			Rigidbody rd = bone.GetComponent<Rigidbody>();
 			
 			if(rd!=null)
@@ -62,7 +62,7 @@ public class RagdollToggle : MonoBehaviour {
 
 	public void DisableRagDoll()
 	{
-		foreach (Transform bone in rs) {
+		foreach (Transform bone in bones) {
 			Rigidbody rd = bone.GetComponent<Rigidbody>();
 			
 			if(rd!=null)

@@ -23,24 +23,24 @@ public class TriggerNewWorld : MonoBehaviour {
 			if(!NewWorldTriggeredFlag)
 			{
 
-				int isLast;
+				int world;
 
 				// The int Range excludes the max, so 1 to 3 picks one of three worlds, placed at
 				// TriggerPoint.
-				isLast = Random.Range(1,4);
+				world = Random.Range(1,4);
 
-				if(isLast == 1)
+				if(world == 1)
 				{
 
 					Instantiate (World1, TriggerPoint.transform.position, TriggerPoint.transform.rotation);
 				}
 
-				if(isLast == 2)
+				if(world == 2)
 				{
 					
 					Instantiate (World2, TriggerPoint.transform.position, TriggerPoint.transform.rotation);
 				}
-				if(isLast == 3)
+				if(world == 3)
 				{
 					
 					Instantiate (World3, TriggerPoint.transform.position, TriggerPoint.transform.rotation);

@@ -9,26 +9,26 @@ public class WaitingPanelScript : MonoBehaviour
     public Text Timer;
 
     public float SceneStartTime;
-    private int n = 0, m = 0;
+    private int elapsedSeconds = 0, countedSeconds = 0;
 
     void Start()
     {
         SceneStartTime = Time.time;
-        n = 0;
-        m = 0;
+        elapsedSeconds = 0;
+        countedSeconds = 0;
     }
 
     void Update()
     {
         //retrieving the current time that has elapsed since the scene was loaded:
-        n = (int)(Time.time - SceneStartTime);
+        elapsedSeconds = (int)(Time.time - SceneStartTime);
 
         // Fires when the whole elapsed seconds change, taking off each second that passed.
-        if (m != n)
+        if (countedSeconds != elapsedSeconds)
         {
-            LoadingTime -= n - m;
+            LoadingTime -= elapsedSeconds - countedSeconds;
             Timer.text = "" + LoadingTime;
-            m = n;
+            countedSeconds = elapsedSeconds;
         }
 
         // Spins the indicator 4 degrees per frame, so its speed depends on frame rate.
