@@ -66,12 +66,9 @@ public class GameController: MonoBehaviour
 
     // Obstales Placiing
     private List<int> ObstaclesPositions;
-    private int[] ObstaclesPositionsArray;
     private List<int> ObstaclesTypes;
-    private int[] ObstaclesTypesArray;
     public GameObject[] JungleMapObstacles;
     private GameObject ObstacleObject;
-    private GameObject Obscaleobj1;
     /// <summary>
     /// Track length in world Z units. Obstacle rows are placed from Z = 10 up to and including this
     /// value.
@@ -92,7 +89,7 @@ public class GameController: MonoBehaviour
     {
         // ObstacleTypeNumber indexes JungleMapObstacles directly. Senders must keep it in
         // 0..Length-1.
-        ObstacleObject = (GameObject)Instantiate(JungleMapObstacles[ObstacleTypeNumber]);
+        ObstacleObject = Instantiate(JungleMapObstacles[ObstacleTypeNumber]);
         ObstacleObject.transform.position = new Vector3(LanePosition, 0, ZPosition);
     }
 
@@ -112,7 +109,6 @@ public class GameController: MonoBehaviour
         if (MultiPlayerSceneFlag.multiPlayerFlag)
         {
             int i = 10;
-            int j = 0;
             // With i starting at 10, the first row is always at Z = 10. Later rows follow at
             // random gaps until the next Z would pass MaxTrackDisatance.
             while (i <= MaxTrackDisatance)
@@ -161,7 +157,6 @@ public class GameController: MonoBehaviour
                 // The gap is redrawn on every pass, and i only grows. The loop therefore ends once
                 // i exceeds MaxTrackDisatance, provided MinDistanceBetweenObstacles is positive.
                 i = i + UnityEngine.Random.Range(MinDistanceBetweenObstacles, MaxDistanceBetweenObstacles);
-                j++;
             }
         }
 

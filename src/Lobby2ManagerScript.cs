@@ -385,7 +385,7 @@ public class Lobby2ManagerScript : MonoBehaviour
             for (int i = 0; i < rooms.Length; i++)
             {
                 RoomInfo Room = rooms[i];
-                var go = Instantiate(Row_Room) as Row_Room_Container_Script;
+                var go = Instantiate(Row_Room);
                 // Row number is 1-based: the first room shows as 1.
                 string CardNum = "" + (i + 1);
                 string RoomName = Room.name;
@@ -438,7 +438,7 @@ public class Lobby2ManagerScript : MonoBehaviour
             for (int i = 0; i < rooms.Length; i++)
             {
                 RoomInfo Room = rooms[i];
-                var go = Instantiate(Row_Room) as Row_Room_Container_Script;
+                var go = Instantiate(Row_Room);
                 string CardNum = "" + (i + 1);
                 string RoomName = Room.name;
                 string PlayerList = "" + Room.playerCount + "/" + Room.maxPlayers;

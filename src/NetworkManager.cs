@@ -85,11 +85,6 @@ public class NetworkManager : MonoBehaviour
         destroyWorldsFlag = false;
         RaceStarted = false;
         startRunning = false;
-        // These three reads are not used in the shown code.
-        int SelectedCar1 = PlayerPrefs.GetInt("SelectedCar", 1);
-        int SelectedCar2 = PlayerPrefs.GetInt("SelectedCar", 1);
-        int SelectedCar3 = PlayerPrefs.GetInt("SelectedCar", 1);
-
         AllPlayersJoinedFlag = false;
         if (!MultiPlayerSceneFlag.multiPlayerFlag)
         {

@@ -59,13 +59,13 @@ public class RollingBallsTriggering : MonoBehaviour {
 				{
 					// Left balls start at x 30, right balls at x -30, 100 to 300 ahead of this
 					// trigger; spawns are parented here, so they move and are destroyed with it.
-					GameObject rolling = (GameObject)Instantiate(LeftRollingBalls,new Vector3(30,0,gameObject.transform.position.z+Random.Range(100f,300f)),gameObject.transform.rotation);
+					GameObject rolling = Instantiate(LeftRollingBalls,new Vector3(30,0,gameObject.transform.position.z+Random.Range(100f,300f)),gameObject.transform.rotation);
 					rolling.transform.parent = gameObject.transform;
 				}
 
 				if(obstacle==2)
 				{
-					GameObject rolling = (GameObject)Instantiate(RightRollingBalls,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(100f,300f)),gameObject.transform.rotation);
+					GameObject rolling = Instantiate(RightRollingBalls,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(100f,300f)),gameObject.transform.rotation);
 					rolling.transform.parent = gameObject.transform;
 					
 				}
@@ -119,27 +119,27 @@ public class RollingBallsTriggering : MonoBehaviour {
 						
 						if(lane==1)
 						{
-							GameObject rolling = (GameObject)Instantiate(arrowobject,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(arrowobject,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==2)
 						{
-							GameObject rolling = (GameObject)Instantiate(arrowobject,new Vector3(-15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(arrowobject,new Vector3(-15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==3)
 						{
-							GameObject rolling = (GameObject)Instantiate(arrowobject,new Vector3(0,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(arrowobject,new Vector3(0,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==4)
 						{
-							GameObject rolling = (GameObject)Instantiate(arrowobject,new Vector3(15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(arrowobject,new Vector3(15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==5)
 						{
-							GameObject rolling = (GameObject)Instantiate(arrowobject,new Vector3(30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(arrowobject,new Vector3(30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 
@@ -152,27 +152,27 @@ public class RollingBallsTriggering : MonoBehaviour {
 						
 						if(lane==1)
 						{
-							GameObject rolling = (GameObject)Instantiate(ArrowContainer,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(ArrowContainer,new Vector3(-30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==2)
 						{
-							GameObject rolling = (GameObject)Instantiate(ArrowContainer,new Vector3(-15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(ArrowContainer,new Vector3(-15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==3)
 						{
-							GameObject rolling = (GameObject)Instantiate(ArrowContainer,new Vector3(0,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(ArrowContainer,new Vector3(0,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==4)
 						{
-							GameObject rolling = (GameObject)Instantiate(ArrowContainer,new Vector3(15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(ArrowContainer,new Vector3(15,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 						if(lane==5)
 						{
-							GameObject rolling = (GameObject)Instantiate(ArrowContainer,new Vector3(30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
+							GameObject rolling = Instantiate(ArrowContainer,new Vector3(30,0,gameObject.transform.position.z+Random.Range(400f,800f)),gameObject.transform.rotation);
 							rolling.transform.parent = gameObject.transform;
 						}
 
