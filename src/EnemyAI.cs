@@ -505,8 +505,8 @@ public class EnemyAI : MonoBehaviour
     {
         RaycastHit hit;
 
-        Vector3 sensorEndpoint = gameObject.transform.TransformDirection(Vector3.forward);
-        Debug.DrawRay(rayPosition.transform.position, sensorEndpoint * sensorLength * 1f, Color.blue);
+        Vector3 sensorDirection = gameObject.transform.TransformDirection(Vector3.forward);
+        Debug.DrawRay(rayPosition.transform.position, sensorDirection * sensorLength * 1f, Color.blue);
 
         // This sensor casts from transform.position, while the debug ray is drawn from
         // rayPosition, so the drawn ray can differ from the one tested. The first tag match

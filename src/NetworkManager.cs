@@ -161,9 +161,9 @@ public class NetworkManager : MonoBehaviour
             {
                 Script.enabled = true;
             }
-            EnemyAI[] ena;
-            ena = AIBots.gameObject.GetComponentsInChildren<EnemyAI>();
-            foreach (EnemyAI Script in ena)
+            EnemyAI[] EnemiesScript;
+            EnemiesScript = AIBots.gameObject.GetComponentsInChildren<EnemyAI>();
+            foreach (EnemyAI Script in EnemiesScript)
             {
                 Script.enabled = true;
             }
@@ -174,8 +174,8 @@ public class NetworkManager : MonoBehaviour
         if (MultiPlayerSceneFlag.multiPlayerFlag)
         {
             // Enables control on every tagged car, local and remote.
-            GameObject[] Playervar = GameObject.FindGameObjectsWithTag("Player");
-            foreach (GameObject player in Playervar)
+            GameObject[] PlayerObjects = GameObject.FindGameObjectsWithTag("Player");
+            foreach (GameObject player in PlayerObjects)
             {
                 player.GetComponent<PlayerController>().enabled = true;
             }
