@@ -18,7 +18,7 @@ public class LoadingPanel : MonoBehaviour {
     void Update()
     {
 
-        // Whole seconds since Start; a change in this value marks one elapsed second.
+        // Whole seconds since Start; a change in this value means at least one second passed.
         elapsedSeconds = (int)(Time.time - SceneStartTime);
 
         if (countedSeconds != elapsedSeconds)
